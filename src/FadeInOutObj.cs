@@ -1,0 +1,229 @@
+using UnityEngine;
+
+public class FadeInOutObj : MonoBehaviour
+{
+	public	EFadeOutAction	_FadeOutAction;
+	public	float			_FadeInOutTime		        = 0.2f;
+	
+	private EObjState	    m_eObjState;
+	
+	private EObjState	    m_eObjNextState;
+	private float		    m_fTimer;
+	private float		    m_fDelayTimer;
+	private float			m_fBaseBlend;
+	
+	private Renderer		m_CORenderer;
+	private FastGUITextureC	m_COFastGUI;
+	private Color			m_COCOlor				            = new Color(1, 1, 1, 1);
+
+    public bool Visible
+    {
+        get
+        {
+            // Returns true only while hidden, despite the property name.
+            return m_eObjState == EObjState.HIDE ? true : false;
+        }
+
+        set
+        {
+            if (value == true)
+            {
+                if (m_eObjState == EObjState.HIDE)
+                {
+                    m_COCOlor.a = 0;
+                    m_COFastGUI.UpdateColor(m_COCOlor);
+                    enabled                     = true;
+                    gameObject.SetActive(true);
+                    m_eObjState = EObjState.FADE_IN;
+                }
+                else if (m_eObjState == EObjState.FADE_OUT)
+                {
+                    // The timer is kept, so the fade in continues from the alpha reached while
+                    // fading out.
+                    m_eObjState = EObjState.FADE_IN;
+                }
+            }
+            else
+            {
+                if (m_eObjState == EObjState.ACTIVE || m_eObjState == EObjState.FADE_IN)
+                {
+                    m_eObjState = EObjState.FADE_OUT;
+                }
+            }
+
+        }
+    }    
+    // Use this for initialization
+    void Awake()
+    {
+        // Base blend is read from the initial alpha of 1, so fades scale between 0 and full
+        // opacity.
+        m_fBaseBlend = m_COCOlor.a;		
+        m_COFastGUI = GetComponent<FastGUITextureC>();
+    }
+    // Update is called once per frame
+    void Update()
+    {
+        switch (m_eObjState)
+        {
+        case EObjState.DELAY_ACTION:	UpdateDelayAction();    break;
+        case EObjState.ACTIVE:										break;
+        case EObjState.FADE_IN:	        UpdateFadeIn();				break;
+        case EObjState.FADE_OUT:	    UpdateFadeOut();			break;
+        case EObjState.HIDE:										break;
+        }
+    }
+
+    void UpdateFadeIn()
+    {
+	    m_fTimer += Time.deltaTime;
+	    
+		if (m_fTimer >= _FadeInOutTime)
+	    {
+			m_fTimer = _FadeInOutTime;
+		    m_eObjState = EObjState.ACTIVE;
+	        gameObject.SendMessage("EvFadeInEnd", SendMessageOptions.DontRequireReceiver);
+	    }
+		
+		// Fade in and fade out share one timer, and alpha is base blend * timer / _FadeInOutTime;
+		// with 0.2 s, a timer of 0.05 s gives alpha 0.25. A _FadeInOutTime of zero divides by
+		// zero.
+		m_COCOlor.a = m_fBaseBlend * (m_fTimer / _FadeInOutTime);
+		m_COFastGUI.UpdateColor(m_COCOlor);
+    }
+    
+    void UpdateFadeOut()
+    {
+	    // Fade out counts the timer down toward zero, the opposite of fade in, so switching
+	    // direction midway keeps the current alpha.
+	    m_fTimer -= Time.deltaTime;
+	    
+		if (m_fTimer <= 0.0f)
+	    {
+		    m_fTimer		= 0.0f;
+		    m_eObjState		= EObjState.HIDE;
+
+		    switch (_FadeOutAction)
+		    {
+		    case EFadeOutAction.ACTIVE_FALSE:	gameObject.SetActive(false);	break;
+		    case EFadeOutAction.ENABLED_FALSE:	enabled   = false;				break;
+		    }
+			// The end message is sent after the fade-out action, so with ACTIVE_FALSE it goes to
+			// an inactive object.
+			gameObject.SendMessage("EvFadeOutEnd", SendMessageOptions.DontRequireReceiver);
+	    }
+		
+		m_COCOlor.a = m_fBaseBlend * (m_fTimer / _FadeInOutTime);
+		m_COFastGUI.UpdateColor(m_COCOlor);
+    }
+
+    public void StartDelayFadeIn(float fTime)
+    {
+	    m_fTimer			    = 0.0f;
+		m_COCOlor.a			    = 0.0f;
+		m_COFastGUI.UpdateColor(m_COCOlor);
+        
+        // The delay is stored as a negative value that counts up to zero, so a delay of 0.5 s
+        // starts the fade after 0.5 s of frames; zero or negative starts on the next frame.
+        m_fDelayTimer           = -fTime;
+        m_eObjNextState			= EObjState.FADE_IN;
+        m_eObjState				= EObjState.DELAY_ACTION;
+        enabled					= true;
+		gameObject.SetActive(true);
+    }
+
+    public void StartDelayFadeOut(float fTime)
+    {
+	    m_fTimer			    = _FadeInOutTime;
+		m_COCOlor.a				= 1.0f;
+		m_COFastGUI.UpdateColor(m_COCOlor);
+
+        m_fDelayTimer           = -fTime;
+        m_eObjNextState			= EObjState.FADE_OUT;
+        m_eObjState				= EObjState.DELAY_ACTION;
+        enabled					= true;
+		gameObject.SetActive(true);
+    }
+
+    public void UpdateDelayAction()
+    {
+	    m_fDelayTimer += Time.deltaTime;
+	    if (m_fDelayTimer >= 0.0f)
+	    {
+		    switch (m_eObjNextState)
+		    {
+		    case EObjState.FADE_IN:		StartFadeIn();		break;
+		    case EObjState.FADE_OUT:	StartFadeOut();		break;
+		    }
+	    }
+    }
+
+    public void StartFadeIn()
+    {
+	    // Only ACTIVE and HIDE reset to transparent; from FADE_OUT or DELAY_ACTION the fade in
+	    // continues from the current timer.
+	    if (m_eObjState == EObjState.ACTIVE || m_eObjState == EObjState.HIDE)
+	    {
+		    m_fTimer		        = 0.0f;
+			m_COCOlor.a				= 0.0f;
+			m_COFastGUI.UpdateColor(m_COCOlor);
+		}
+	    m_eObjState			        = EObjState.FADE_IN;
+		gameObject.SetActive(true);
+		enabled				        = true;
+    }
+
+    public void StartFadeOut()
+    {
+	    if (m_eObjState == EObjState.HIDE)
+	    {
+		    m_fTimer		        = _FadeInOutTime;
+			m_COCOlor.a				= 1.0f;
+			m_COFastGUI.UpdateColor(m_COCOlor);
+	    }
+	    m_eObjState			        = EObjState.FADE_OUT;
+		gameObject.SetActive(true);
+		enabled				        = true;
+    }
+
+    public void HideObj()
+    {
+	    m_eObjState			        = EObjState.HIDE;
+	    m_fTimer			        = 0.0f;
+		m_COCOlor.a				    = 0.0f;
+		m_COFastGUI.UpdateColor(m_COCOlor);
+
+	    switch (_FadeOutAction)
+	    {
+	    case EFadeOutAction.ACTIVE_FALSE:	gameObject.SetActive(false);	break;
+	    case EFadeOutAction.ENABLED_FALSE:	enabled   = false;				break;
+	    }
+    }
+
+    public void ShowObj()
+    {
+        m_eObjState			        = EObjState.ACTIVE;
+        m_fTimer			        = _FadeInOutTime;
+		m_COCOlor.a				    = 1.0f;
+		m_COFastGUI.UpdateColor(m_COCOlor);
+
+        // Fully shown needs no per-frame work, so the component is disabled while the object stays
+        // active.
+        enabled						= false;
+		gameObject.SetActive(true);
+    }
+	
+	public enum EFadeOutAction
+	{
+        ENABLED_FALSE,
+		ACTIVE_FALSE,
+	};
+    private enum EObjState
+    {
+	    HIDE,
+        FADE_IN,
+        FADE_OUT,
+        ACTIVE,
+        DELAY_ACTION,
+	};
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to IDCloudManager.
+/// </summary>
+public class IDCloudManagerAndroid1 : IDCloudManager
+{
+
+}
