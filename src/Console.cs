@@ -335,11 +335,11 @@ public class Console : MonoBehaviour
 			else
 				return false;
 		}
-		// The setter has no effect.
 		set
 		{
 			if (instance != null)
 			{
+				instance._ShowConsole = value;
 			}
 		}
 	}

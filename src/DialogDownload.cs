@@ -47,6 +47,8 @@ public class DialogDownload : TDialog
 
 			if(value == true)
 			{
+                // Picks the first entry to fetch; with none missing, YES only closes.
+                m_bAllDownloaded = !CheckNotCachedDownloads();
                 _StartTextMesh.gameObject.SetActive(true);
                 _DownloadTextMesh.gameObject.SetActive(false);
 			}

@@ -648,15 +648,15 @@ public class DialogEndGame : TDialog
 		{
 			DialogGeneral.EventMessageEndShow += EvGeneralIsHided;
 			GUICamera.instance.HideEndGameMenu();
-			GUICamera.instance.ShowDialogGeneral(bActive: true, _GeneralTextChangeTactics[UnityEngine.Random.Range(0, _GeneralTextChangeTactics.Length)], DialogGeneral.EMessageType.MESSAGE);
+			GUICamera.instance.ShowDialogGeneral(bVisible: true, _GeneralTextChangeTactics[UnityEngine.Random.Range(0, _GeneralTextChangeTactics.Length)], DialogGeneral.EMessageType.MESSAGE);
 			m_bIsWatingToConfirm = true;
 		}
 		else if (!GameStatus.instance.EasyModeEnabled && GameStatus.instance.NumLost == _NumLosesForEasyMode)
 		{
 			DialogConfirm.EventButtonPressed += EvBtnRestartConfirmed;
 			GUICamera.instance.HideEndGameMenu();
-			GUICamera.instance.ShowDialogGeneral(bActive: true, _GeneralTextEasyMode[UnityEngine.Random.Range(0, _GeneralTextEasyMode.Length)], DialogGeneral.EMessageType.TASK_TO_DO);
-			GUICamera.instance.ShowDialogConfirm(bActive: true, DialogConfirm.EType.NEED_HELP);
+			GUICamera.instance.ShowDialogGeneral(bVisible: true, _GeneralTextEasyMode[UnityEngine.Random.Range(0, _GeneralTextEasyMode.Length)], DialogGeneral.EMessageType.TASK_TO_DO);
+			GUICamera.instance.ShowDialogConfirm(bVisible: true, DialogConfirm.EType.NEED_HELP);
 			// After the offer, the loss count drops back to the tactics count and the offer
 			// threshold rises by one. With the defaults, the next offer comes at 6 losses, not 5.
 			GameStatus.instance.NumLost = _NumLosesForChangeTactics;

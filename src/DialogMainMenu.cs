@@ -329,6 +329,7 @@ public class DialogMainMenu : TDialog
     {
         // The handler is added on every press and removed only in EvQuitConfirmed.
         DialogConfirm.EventButtonPressed += EvQuitConfirmed;
+        ((DialogConfirm)DialogManager.singleton["DialogConfirm"]).InitText(DialogConfirm.EType.QUIT);
         DialogManager.singleton.ShowDialog("DialogConfirm");
     }
 
@@ -343,6 +344,7 @@ public class DialogMainMenu : TDialog
     {
         base.EvKeyESCPressed();
 
+        ((DialogConfirm)DialogManager.singleton["DialogConfirm"]).InitText(DialogConfirm.EType.QUIT);
         DialogManager.singleton.ShowDialog("DialogConfirm");
         // Same subscription as the Exit button, so Back also asks for confirmation before
         // quitting.
@@ -356,7 +358,7 @@ public class DialogMainMenu : TDialog
         // was pressed.
         DialogConfirm.EventButtonPressed -= EvQuitConfirmed;
 
-        if (eButtonType == EButtonType.OK)
+        if (eButtonType == EButtonType.YES)
         {
             print("Quit");
             // Listeners are notified before Application.Quit is called.

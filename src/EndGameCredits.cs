@@ -16,6 +16,11 @@ public class EndGameCredits : TDialog
 	{
 		m_COKineticScroll = base.gameObject.GetComponentInChildren<KineticScroll>();
 	}
+
+	void Start()
+	{
+		OnActivate();
+	}
 	
 	void Update()
 	{

@@ -11,7 +11,7 @@ public class GUIBtnLoadScene : MonoBehaviour
 		{
 			// Clicks are ignored while a loading screen is running, so a second click cannot
 			// restart the fade.
-			if(GUILoadingScreen2.singleton.ScreenState == GUILoadingScreen2.State.NO_ACTIVE)
+			if(GUILoadingScreen2.singleton.ScreenState == GUILoadingScreen2.EScreenState.HIDE)
 			{
 				Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
 			    RaycastHit hit;

@@ -13,7 +13,7 @@ public class GUIBtnProgressBack : MonoBehaviour
 			
 		}else if(Input.GetMouseButtonDown(0))
 		{
-			if(GUILoadingScreen2.singleton.ScreenState == GUILoadingScreen2.State.NO_ACTIVE)
+			if(GUILoadingScreen2.singleton.ScreenState == GUILoadingScreen2.EScreenState.HIDE)
 			{
 				Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
 			    RaycastHit hit;

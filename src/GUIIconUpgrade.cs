@@ -78,7 +78,7 @@ public class GUIIconUpgrade : MonoBehaviour
 			}
 				break;
 		case EStatus.HIDING:
-			if(_ScaleShake.getState() == ScaleShake.ScaleState.HIDING)
+			if(_ScaleShake.getState() == ScaleShake.eHEAD_STATE.HEAD_STATE_HIDING)
 			{
 				// call, becouse in next frame i have destroy GUIIconUpgrade (in TowerBase)
 				Destroy(gameObject);

@@ -25,6 +25,8 @@ public class InitSaveGame : MonoBehaviour {
 			// Inicjalizacja początkowa gry.
 			InitFirstTime();
 		}
+		if (PlayerPrefsWrapper.GetIntSecure("InitVers1.2", 0) == 0)
+			ConvertToVersion1_2();
 	}
 
     void Start()
@@ -51,7 +53,7 @@ public class InitSaveGame : MonoBehaviour {
 
         PlayerPrefsWrapper.SetIntSecure("CurrSelStage", 5);
 
-        PlayerPrefsWrapper.SetIntSecure(StagesNames.GetStageFileName(22) + "State", (int)PlanetStageIcon.EStageStatus.STAGE_STATE_NOT_COMPLETED);
+        PlayerPrefsWrapper.SetIntSecure(StagesNames.GetStageFileName(22) + "State", (int)PlanetStageIcon.EStageStatus.STAGE_STATE_AVAILABLE);
         PlayerPrefsWrapper.SetIntSecure(StagesNames.GetStageFileName(23) + "State", 3);
         PlayerPrefsWrapper.SetIntSecure("Stage2.2UnlockStory", (int)1);
     }
@@ -72,7 +74,7 @@ public class InitSaveGame : MonoBehaviour {
 		{
 			PlayerPrefsWrapper.SetIntSecure(itStageFileName.Current.Value.ToString() + "State", 0);
 		}
-        PlayerPrefsWrapper.SetIntSecure(StagesNames.GetStageFileName(10) + "State", (int)PlanetStageIcon.EStageStatus.STAGE_STATE_NOT_COMPLETED);
+        PlayerPrefsWrapper.SetIntSecure(StagesNames.GetStageFileName(10) + "State", (int)PlanetStageIcon.EStageStatus.STAGE_STATE_AVAILABLE);
         // A fresh save is marked as already at these versions, so the conversion steps are not
         // treated as pending for it.
         PlayerPrefsWrapper.SetIntSecure("InitVers1.08", 1);
@@ -194,7 +196,7 @@ public class InitSaveGame : MonoBehaviour {
         }
         else if(nNumPerfect >= nNumPerfectToUnlock)
         {
-            PlayerPrefsWrapper.SetIntSecure(strKey + "State", (int)PlanetStageIcon.EStageStatus.STAGE_STATE_NOT_COMPLETED);
+            PlayerPrefsWrapper.SetIntSecure(strKey + "State", (int)PlanetStageIcon.EStageStatus.STAGE_STATE_AVAILABLE);
         }
         else
         {

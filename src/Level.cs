@@ -327,6 +327,7 @@ public class Level : MonoBehaviour
         MODE_NORMAL,
         PAUSE,
         END_GAME,
+        PREPARE_GAME,
     }
 
     public delegate void delegateEvVoid();
@@ -558,6 +559,9 @@ public class Level : MonoBehaviour
     public GameObject defaultWavePathIn;
     public GameObject defaultWavePathOut;
     public GameObject defaultMonstersPath;
+    private GameObject m_MonstersPath;
+    private GameObject m_WavePathIn;
+    private GameObject m_WavePathOut;
 
     public Texture2D MaskForCoins;
 

@@ -27,10 +27,12 @@ public class SlowCloud : MonoBehaviour
 	    m_vRightBottomLevelBound = Level.instance.RightBottomScreenBound;
         m_eCurrorientation = Screen.orientation;
         m_vFixRotation = HelperClass.CalibrateAccelerometer();
+		LogicManager.EventLogicUpdate += new LogicManager.delegateVoid(LogicUpdate);
     }
 
 	void OnDestroy()
     {
+		LogicManager.EventLogicUpdate -= new LogicManager.delegateVoid(LogicUpdate);
     }
 
     void LogicUpdate()

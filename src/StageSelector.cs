@@ -84,6 +84,7 @@ public class StageSelector : MonoBehaviour
 		
 		PlanetIconManager.EventEndShowingIcons += EvEndShowingIcons;
 		PlanetStoryPlayer.EventEndStory += EvEndStory;
+		BackToMainMenu.EventBtnPressed += EvBtnBackToMainMenuPressed;
 	}
 	
 	private void OnDestroy()
@@ -91,6 +92,7 @@ public class StageSelector : MonoBehaviour
 		GUILoadingScreen2.EvEndFadeOut -= EvFadeOutEnd;
 		PlanetIconManager.EventEndShowingIcons -= EvEndShowingIcons;
 		PlanetStoryPlayer.EventEndStory -= EvEndStory;		
+		BackToMainMenu.EventBtnPressed -= EvBtnBackToMainMenuPressed;
 	}	
 	
 	// Use this for initialization

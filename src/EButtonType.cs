@@ -1,0 +1,9 @@
+/// <summary>
+/// Buttons a confirm dialog reports.
+/// </summary>
+public enum EButtonType
+{
+	YES,
+	NO,
+	OK
+}
