@@ -1,4 +1,20 @@
+using System;
+using System.Reflection;
 using UnityEngine;
+
+/// <summary>
+/// Marks a layout method of Scenes with the name of the scene it lays out.
+/// </summary>
+[AttributeUsage(AttributeTargets.Method)]
+public class SceneAttribute : Attribute
+{
+	public readonly string Name;
+
+	public SceneAttribute(string strName)
+	{
+		Name = strName;
+	}
+}
 
 /// <summary>
 /// The scene table: each scene of the game laid out in code with the game's own classes, its inspector fields
@@ -8,7 +24,14 @@ public static partial class Scenes
 {
 	public static void Register()
 	{
-		Engine.Scenes["TitleScreen"] = TitleScreen;
+		foreach (MethodInfo method in typeof(Scenes).GetMethods(BindingFlags.Public | BindingFlags.Static))
+		{
+			SceneAttribute scene = method.GetCustomAttribute<SceneAttribute>();
+			if (scene != null)
+			{
+				Engine.Scenes[scene.Name] = (Action)Delegate.CreateDelegate(typeof(Action), method);
+			}
+		}
 	}
 
 	/// <summary>

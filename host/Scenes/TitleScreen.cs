@@ -6,6 +6,7 @@ public static partial class Scenes
 	/// The first scene: the system objects kept for the whole run, the save set-up, the title splash and the
 	/// expansion-file check that leads on to the main menu.
 	/// </summary>
+	[Scene("TitleScreen")]
 	public static void TitleScreen()
 	{
 		GameObject goSystem = new GameObject("SystemManager");
