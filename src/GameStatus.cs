@@ -18,8 +18,6 @@ public class GameStatus : MonoBehaviour
 
 	public static GameStatus instance;
 
-	public TextMesh _TextMoney;
-	public TextMesh _TextLife;
 	/// <summary>
 	/// Part of a tower's total cost paid back when it is sold.
 	/// </summary>
@@ -36,6 +34,8 @@ public class GameStatus : MonoBehaviour
 	/// </summary>
 	public int _PointsPerMoney = 10;
 
+	private TextMesh m_COTextMoney;
+	private TextMesh m_COTextLife;
 	private float m_fMoney;
 	private int m_nLife;
 	private int m_nTimePoints;
@@ -61,8 +61,8 @@ public class GameStatus : MonoBehaviour
 		set
 		{
 			m_fMoney = value;
-			if (_TextMoney)
-				_TextMoney.text = ((int)m_fMoney).ToString();
+			if (m_COTextMoney)
+				m_COTextMoney.text = ((int)m_fMoney).ToString();
 		}
 	}
 
@@ -89,7 +89,7 @@ public class GameStatus : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Losses in a row on this stage; a win clears it.
+	/// Stages lost since the stage was loaded.
 	/// </summary>
 	public int NumLost
 	{
@@ -111,6 +111,16 @@ public class GameStatus : MonoBehaviour
 		if (instance != null)
 			Debug.Log("Warning:  Already an instance of a manager.  Should only be one class " + name, this);
 		instance = this;
+
+		// The texts are in the GUI panel, which is loaded before the stage.
+		m_COTextMoney = FindText("TextMoney");
+		m_COTextLife = FindText("TextLife");
+	}
+
+	static TextMesh FindText(string strName)
+	{
+		GameObject go = GameObject.Find(strName);
+		return go ? go.GetComponent<TextMesh>() : null;
 	}
 
 	void Start()
@@ -149,8 +159,8 @@ public class GameStatus : MonoBehaviour
 
 	void UpdateTextLife()
 	{
-		if (_TextLife)
-			_TextLife.text = m_nLife.ToString();
+		if (m_COTextLife)
+			m_COTextLife.text = m_nLife.ToString();
 	}
 
 	void AddMoney(float fMoney)
@@ -168,20 +178,16 @@ public class GameStatus : MonoBehaviour
 		m_nTowersPoints = (int)m_fMoney;
 		m_nTimePoints = (int)(Mathf.Max(0.0f, _TimeForPoints - m_fPlayTime) * _PointsPerSecond);
 		m_bIsPerfect = m_nLife == Level.instance.initLife;
-		m_nNumLost = 0;
 
 		int nTotal = m_nTimePoints + m_nMonstersPoints + m_nGemsPoints + m_nTowersPoints + m_nCoinsPoints;
 		if (nTotal > m_nPrevHiScore)
 		{
 			m_nHiScore = nTotal;
-			PlayerPrefsWrapper.SetIntSecure(strStage + "PrevHiScore", m_nPrevHiScore);
 			PlayerPrefsWrapper.SetIntSecure(strStage + "HiScore", nTotal);
 			IDGameCenterWrapper.singleton.ReportScore(nTotal, "id.JD." + strStage, false);
 			// The global board sums the best score of every stage.
 			AddScore("id.JD.Rank.Global", nTotal - m_nPrevHiScore);
 		}
-		AddScore("id.JD.Monster.Killed", m_nMonstersPoints);
-		AddScore("id.JD.Collected.Coins", m_nCoinsPoints);
 
 		// Gems kept are the stage's gem record (10 of 10 is perfect); those above the old record
 		// are new and count towards the total.

@@ -18,6 +18,8 @@ public class Wave : MonoBehaviour
 	public float _EmitInterval = 1.0f;
 	// Seconds from activation (the end of the previous wave) to the first monster.
 	public float _Delay = 10.0f;
+	// A monster met here for the first time: its tutorial page waits behind the new-enemy button.
+	public MenuHelp.EUnlockHelp _NewEnemy = MenuHelp.EUnlockHelp.HELP_UNLOCK_NOTHING;
 
 	enum EState
 	{
@@ -53,6 +55,8 @@ public class Wave : MonoBehaviour
 	{
 		m_eState = EState.WAITING;
 		m_fTimer = _Delay;
+		if (_NewEnemy != MenuHelp.EUnlockHelp.HELP_UNLOCK_NOTHING)
+			GUICamera.instance.ShowButtonNewEnemy(true, _NewEnemy);
 	}
 
 	internal void StartNow()

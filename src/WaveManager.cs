@@ -135,6 +135,8 @@ public class WaveManager : MonoBehaviour
 
 	public void RestartStage()
 	{
+		// The first wave shows its new enemy again.
+		GUICamera.instance.ShowButtonNewEnemy(false, MenuHelp.EUnlockHelp.HELP_UNLOCK_NOTHING);
 		for (int i = 0; i < m_Waves.Length; ++i)
 			m_Waves[i].Restart();
 		m_nActivated = 0;

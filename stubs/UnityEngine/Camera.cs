@@ -33,7 +33,12 @@ namespace UnityEngine
             {
                 List<Camera> l = new List<Camera>();
                 foreach (Camera c in Object.FindAllActive<Camera>()) if (c.enabled) l.Add(c);
-                return l.ToArray();
+                // In drawing order, as Unity keeps them: by depth, then as created.
+                Camera[] t = l.ToArray();
+                int[] n = new int[t.Length];
+                for (int i = 0; i < n.Length; i++) n[i] = i;
+                Array.Sort(n, (a, b) => t[a].depth != t[b].depth ? t[a].depth.CompareTo(t[b].depth) : a.CompareTo(b));
+                return Array.ConvertAll(n, i => t[i]);
             }
         }
 
