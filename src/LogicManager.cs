@@ -14,6 +14,12 @@ public class LogicManager : MonoBehaviour
 	public static int speedUp = 1;
 	public static float deltaTime;
 
+	void Awake()
+	{
+		// A stage starts at normal speed, whatever the last one ended at.
+		speedUp = 1;
+	}
+
 	void Update()
 	{
 		if (Level.instance != null && Level.instance.StageState == Level.EGameState.PAUSE)

@@ -10,7 +10,13 @@ public static partial class Scenes
 	public static readonly Vector3 GUI_ORIGIN = new Vector3(1000, 0, 0);
 
 	/// <summary>
-	/// The GUI of a stage, loaded before the stage itself: the GUI camera (drawing layer 8), the input,
+	/// The GUI panel's dialogs lie on their own layer, apart from the HUD buttons (layer 8), so that the
+	/// dialog manager's ray finds only dialogs; the GUI camera draws both.
+	/// </summary>
+	public const int GUI_DIALOG_LAYER = 9;
+
+	/// <summary>
+	/// The GUI of a stage, loaded before the stage itself: the GUI camera (drawing the HUD's layer 8 and the dialogs' layer), the input,
 	/// the dialogs (pause, tutorial, timer, confirm, advisor, and the end dialog through the hook) and
 	/// the HUD buttons and texts. GUICamera then loads the stage named by LoadingStageName.
 	/// </summary>
@@ -26,7 +32,7 @@ public static partial class Scenes
 		coCamera.nearClipPlane = 1;
 		coCamera.farClipPlane = 100;
 		coCamera.depth = 1;
-		coCamera.cullingMask = 1 << 8;
+		coCamera.cullingMask = (1 << 8) | (1 << GUI_DIALOG_LAYER);
 		GUICamera coGUI = goRoot.AddComponent<GUICamera>();
 		coGUI._GUICamera = coCamera;
 		goRoot.AddComponent<GameInput>();
@@ -36,6 +42,7 @@ public static partial class Scenes
 		goDialogs.layer = 8;
 		DialogManager coDialogs = goDialogs.AddComponent<DialogManager>();
 		coDialogs._Camera = coCamera;
+		coDialogs._DialogLayer = GUI_DIALOG_LAYER;
 		coGUI._DialogManager = coDialogs;
 
 		GameObject goDarken = Make("Darken", goRoot, new Vector3(0, 0, 40));
@@ -88,7 +95,7 @@ public static partial class Scenes
 		coGeneral._AnimGeneral.AddClip("GuiGenTalk", 1f);
 		coGeneral._AnimGeneral.AddClip("GuiGenWow", 1f);
 		GameObject goText = Make("Text", coGeneral.gameObject, new Vector3(0, 0, 1));
-		goText.layer = 8;
+		goText.layer = GUI_DIALOG_LAYER;
 		coGeneral._Text = goText.AddComponent<TextMesh>();
 		coGeneral._TextScaleInOut = goText.AddComponent<DialogScaleInOut>();
 		coGeneral._ButtonOk = MakeButton("ButtonOk", coGeneral.gameObject, new Vector3(100, -40, 2), Vector3.zero).GetComponent<MeshRenderer>();
@@ -150,7 +157,7 @@ public static partial class Scenes
 	static T MakeDialog<T>(string strName, GameObject goRoot, float z, Vector3 vSize) where T : TDialog
 	{
 		GameObject go = Make(strName, goRoot, new Vector3(0, 0, z));
-		go.layer = 8;
+		go.layer = GUI_DIALOG_LAYER;
 		go.AddComponent<BoxCollider>().size = vSize;
 		DialogScaleInOut coInOut = go.AddComponent<DialogScaleInOut>();
 		coInOut._FadeInOutTime = 0.3f;

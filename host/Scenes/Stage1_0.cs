@@ -27,7 +27,6 @@ public static partial class Scenes
 		coEnter._MoveFrom = new Vector3(0, 10, 1.5f);
 		coEnter._MoveTo = new Vector3(0, 10, 0);
 		coEnter._StartFov = 1.5f;
-		goCamera.AddComponent<CameraInput>();
 
 		GameObject goLevel = new GameObject("Stage1.0");
 		Level coLevel = goLevel.AddComponent<Level>();
@@ -59,6 +58,7 @@ public static partial class Scenes
 		coMonster._Speed = 1.0f;
 		coMonster._Health = 30.0f;
 		coMonster._Money = 5.0f;
+		coMonster._MaxGems = 2;
 		coMonster._CoinsMoney = 10.0f;
 		coMonster._FxDie = FxManager.EFxId.MONSTER_RED_DIE;
 		GameObject goCoin = MakePickup("Coin", goPrefabs, Vector3.zero, "Coin");
