@@ -18,6 +18,8 @@ public class InitSaveGame : MonoBehaviour {
     static Dictionary<string, int> s_dValues;
 	void Awake()
 	{
+		// Read before InitFirstTime marks it, so an older install's keys are also imported on the first launch.
+		bool bConvert = PlayerPrefsWrapper.GetIntSecure("InitVers1.2", 0) == 0;
 		// The -1 default can only come back when the key is absent. InitFirstTime stores 1, so it
 		// runs once per fresh or wiped save.
 		if (PlayerPrefsWrapper.GetIntSecure("LaunchFirstTime", -1) == -1)
@@ -25,7 +27,7 @@ public class InitSaveGame : MonoBehaviour {
 			// Inicjalizacja początkowa gry.
 			InitFirstTime();
 		}
-		if (PlayerPrefsWrapper.GetIntSecure("InitVers1.2", 0) == 0)
+		if (bConvert)
 			ConvertToVersion1_2();
 	}
 

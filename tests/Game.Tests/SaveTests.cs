@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using UnityEngine;
+using Xunit;
+
+public class SaveTests : GameTest
+{
+	/// <summary>
+	/// A start of the app: the title scene's save set-up on the prefs kept in the data folder.
+	/// </summary>
+	static void Launch()
+	{
+		Engine.Reset();
+		Load("TitleScreen");
+		Host.Wait(0.2f);
+	}
+
+	/// <summary>
+	/// An older install's keys, key and value encrypted as the game encrypts them, in the file the plugin reads.
+	/// </summary>
+	void WriteOldSave(params string[] vKeyValues)
+	{
+		Dictionary<string, string> dKeys = new Dictionary<string, string>();
+		for (int i = 0; i < vKeyValues.Length; i += 2)
+			dKeys[PlayerPrefsWrapper.Encrypt(vKeyValues[i])] = PlayerPrefsWrapper.Encrypt(vKeyValues[i + 1]);
+		string strFile = Path.Combine(m_strDataDir, "old-save.json");
+		File.WriteAllText(strFile, JsonSerializer.Serialize(dKeys));
+		Environment.SetEnvironmentVariable("GAME_OLD_SAVE_FILE", strFile);
+	}
+
+	static int Get(string strKey)
+	{
+		return PlayerPrefsWrapper.GetIntSecure(strKey, -1);
+	}
+
+	[Fact]
+	public void FirstLaunchWritesTheDefaults()
+	{
+		Launch();
+		Assert.Equal(1, Get("LaunchFirstTime"));
+		Dictionary<int, string>.Enumerator it = StagesNames.GetStageFileNamesEnumerator();
+		while (it.MoveNext())
+			Assert.Equal(it.Current.Value == "Stage1.0" ? (int)PlanetStageIcon.EStageStatus.STAGE_STATE_AVAILABLE : 0, Get(it.Current.Value + "State"));
+		Assert.Equal(new[] { 1, 1, 1 }, new[] { Get("InitVers1.08"), Get("InitVers1.12"), Get("InitVers1.2") });
+	}
+
+	[Fact]
+	public void SecondLaunchKeepsTheSave()
+	{
+		Launch();
+		PlayerPrefsWrapper.SetIntSecure("Stage1.0State", 1);
+		PlayerPrefsWrapper.SetIntSecure("Stage1.1State", 2);
+		Launch();
+		Assert.Equal(1, Get("Stage1.0State"));
+		Assert.Equal(2, Get("Stage1.1State"));
+	}
+
+	[Fact]
+	public void OldSaveIsImportedOnTheFirstLaunchOnly()
+	{
+		WriteOldSave("Stage4.3GemHiScore", "10", "Stage4.2State", "4", "Stage1.1State", "1", "JD_COINS_COLL", "500");
+		Launch();
+		Assert.Equal(4, Get("Stage4.2State"));
+		Assert.Equal(4, Get("Stage4.3State"));
+		Assert.Equal(2, Get("Stage5.1State"));
+		Assert.Equal(1, Get("Stage1.1State"));
+		Assert.Equal(2, Get("Stage1.0State"));
+		Assert.Equal(500, Get("JD_COINS_COLL"));
+
+		WriteOldSave("JD_COINS_COLL", "900");
+		Launch();
+		Assert.Equal(500, Get("JD_COINS_COLL"));
+	}
+
+	[Fact]
+	public void TextsComeFromTheTable()
+	{
+		GUILeaderboardRank coRank = null;
+		Engine.Layout(() =>
+		{
+			coRank = new GameObject("Rank").AddComponent<GUILeaderboardRank>();
+			coRank._TextMesh = coRank.gameObject.AddComponent<TextMesh>();
+			coRank._InitText = "Stage ";
+		});
+		coRank.SetRank(0);
+		Assert.Contains("Rank: \"Stage not ranked\"", Host.ScreenLines());
+		Assert.Equal("ID_NO_SUCH_TEXT", LocalizationManager.singleton.GetText("ID_NO_SUCH_TEXT"));
+	}
+
+	[Fact]
+	public void MonsterBlastPlaysItsSoundAndTheMusicLoopsUntilFadedOut()
+	{
+		SetFrame4 coFrames = null;
+		Engine.Layout(() =>
+		{
+			GameObject goManagers = new GameObject("Managers");
+			goManagers.AddComponent<SoundManager>()._Clips = Enum.GetNames(typeof(SoundManager.ESoundID)).Select(s => new AudioClip(s, 0.5f)).ToArray();
+			goManagers.AddComponent<AudioSource>().clip = new AudioClip("Music", 2f);
+			goManagers.AddComponent<MusicManager>();
+			GameObject goFX = new GameObject("BlastFX");
+			goFX.SetActive(false);
+			coFrames = new GameObject("Monster").AddComponent<SetFrame4>();
+			coFrames._SpawnFX = goFX;
+			coFrames.SfxDie = SoundManager.ESoundID.MONSTER_DIE;
+		});
+		Host.Step();
+		coFrames.gameObject.SendMessage("Blastoff");
+		AudioSource[] vSources = SoundManager.instance.GetComponentsInChildren<AudioSource>();
+		Assert.Equal(new[] { "MONSTER_DIE", "Music" }, vSources.Where(s => s.isPlaying).Select(s => s.clip.name).OrderBy(s => s));
+
+		Host.Wait(3f);
+		Assert.True(MusicManager.instance.audio.isPlaying);
+		MusicManager.instance.FadeOut();
+		Host.Wait(1.1f);
+		Assert.DoesNotContain(vSources, s => s.isPlaying);
+	}
+
+	/// <summary>
+	/// Values written through the secure calls come back after a restart, and neither key nor value is kept in plain text.
+	/// </summary>
+	[Fact]
+	public void SecureStoreGivesBackWhatItKeptEncrypted()
+	{
+		PlayerPrefsWrapper.SetFloatSecure("PlanetRotAngle", 168.3518f);
+		PlayerPrefsWrapper.SetStringSecure("LoadingStageName", "Stage2.1");
+		Engine.Reset();
+		Assert.Equal(168.3518f, PlayerPrefsWrapper.GetFloatSecure("PlanetRotAngle"));
+		Assert.Equal("Stage2.1", PlayerPrefsWrapper.GetStringSecure("LoadingStageName", null));
+		Assert.Equal(-1, Get("Missing"));
+		string strFile = File.ReadAllText(Path.Combine(m_strDataDir, "playerprefs.txt"));
+		Assert.DoesNotContain("PlanetRot", strFile);
+		Assert.DoesNotContain("Stage2.1", strFile);
+	}
+
+	/// <summary>
+	/// An updater's save (launched before, not yet at 1.2) merges the old meteor stage: old 4 or 1 wins unless the
+	/// current is 4, old 2 unless the current is 1 or 4; a win opens Stage2.3.
+	/// </summary>
+	[Theory]
+	[InlineData("4", 2, 4, 2)]
+	[InlineData("4", 4, 4, 0)]
+	[InlineData("1", 2, 1, 2)]
+	[InlineData("2", 1, 1, 0)]
+	[InlineData("2", 0, 2, 0)]
+	[InlineData("x", 2, 2, 0)]
+	public void OldStageStateMergesByTheStageRules(string strOld, int nCurrent, int nExpected, int nExpectedStage2_3)
+	{
+		PlayerPrefsWrapper.SetIntSecure("LaunchFirstTime", 1);
+		PlayerPrefsWrapper.SetIntSecure("BonusStage_MeteorState", nCurrent);
+		WriteOldSave("BonusStage_MeteorState", strOld);
+		Launch();
+		Assert.Equal(nExpected, Get("BonusStage_MeteorState"));
+		Assert.Equal(nExpectedStage2_3, PlayerPrefsWrapper.GetIntSecure("Stage2.3State", 0));
+	}
+
+	[Fact]
+	public void ImportedStage4_2OpensTheStagesAfterItKeepingProgress()
+	{
+		PlayerPrefsWrapper.SetIntSecure("LaunchFirstTime", 1);
+		PlayerPrefsWrapper.SetIntSecure("Stage0.2State", 4);
+		WriteOldSave("NumPerfectLevels", "5", "Stage5.1GemHiScore", "10", "Stage0.1GemHiScore", "3", "Stage4.2State", "1");
+		Launch();
+		Assert.Equal(new[] { 1, 5, 4, 1, 4 }, new[] { "Stage4.2", "Stage4.3", "Stage5.1", "Stage0.1", "Stage0.2" }.Select(s => Get(s + "State")));
+	}
+
+	[Fact]
+	public void OldNumbersOnlyRaiseTheSave()
+	{
+		PlayerPrefsWrapper.SetIntSecure("LaunchFirstTime", 1);
+		PlayerPrefsWrapper.SetIntSecure("JD_COINS_COLL", 15);
+		PlayerPrefsWrapper.SetIntSecure("JD_TOTAL_KILLED", 15);
+		WriteOldSave("JD_COINS_COLL", "20", "JD_TOTAL_KILLED", "12", "NumFinishedGame", "abc");
+		Launch();
+		Assert.Equal(20, Get("JD_COINS_COLL"));
+		Assert.Equal(15, Get("JD_TOTAL_KILLED"));
+		Assert.False(PlayerPrefsWrapper.HasKeySecure("NumFinishedGame"));
+	}
+}
