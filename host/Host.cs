@@ -61,7 +61,8 @@ public static class Host
 			switch (tWords[0])
 			{
 				case "tap":
-					Tap(tWords[1]);
+					// The rest of the line: a name may hold spaces ("1.Start Game").
+					Tap(strLine.Substring(strLine.IndexOf("tap") + 3).Trim());
 					break;
 				case "drag":
 					Drag(tWords[1], tWords[2]);
