@@ -23,6 +23,7 @@ public static partial class Scenes
 	[Scene("GUIpanel")]
 	public static void GUIpanel()
 	{
+		MakeLoadingScreen();
 		GameObject goRoot = new GameObject("GUIpanel");
 		goRoot.layer = 8;
 		goRoot.transform.position = GUI_ORIGIN;
