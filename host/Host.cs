@@ -66,6 +66,9 @@ public static class Host
 				case "drag":
 					Drag(tWords[1], tWords[2]);
 					break;
+				case "hold":
+					Hold(tWords[1], Num(tWords[2]));
+					break;
 				case "key":
 					Key((KeyCode)Enum.Parse(typeof(KeyCode), tWords[1], true));
 					break;
@@ -193,6 +196,19 @@ public static class Host
 			Step();
 		}
 		Input.SetMouse(vTo, false);
+		Step();
+		Step();
+	}
+
+	/// <summary>
+	/// Touch on an object and keep the finger there for some seconds, then release.
+	/// </summary>
+	public static void Hold(string strName, float fSeconds)
+	{
+		Vector3 vPos = ScreenPointOf(Find(strName));
+		Input.SetMouse(vPos, true);
+		Wait(fSeconds);
+		Input.SetMouse(vPos, false);
 		Step();
 		Step();
 	}
