@@ -2,11 +2,11 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	const int LAYER_GUI = 8;		// GUICamera's ray mask 256
-	const int LAYER_TOWERS = 14;	// GameplayInput's tower ray mask 16384
+	const int TOWER_GUI_LAYER = 8;		// GUICamera's ray mask 256
+	const int TOWER_LAYER = 14;	// GameplayInput's tower ray mask 16384
 
-	public const string TOWER_CANNON = "TowerCannon";	// on the bar from the start
-	public const string TOWER_LASER = "TowerLaser";	// researched in the brain tower
+	const string TOWER_CANNON = "TowerCannon";	// on the bar from the start
+	const string TOWER_LASER = "TowerLaser";	// researched in the brain tower
 
 	static GameObject s_goTowerAssets;
 
@@ -36,7 +36,7 @@ public static partial class Scenes
 
 		GameObject goBrain = MakeButton("TowerBrain", goLevel, new Vector3(0.1f, 0.2f, -0.5f), new Vector3(0.6f, 0.6f, 0.6f));
 		goBrain.tag = "BrainTower";
-		goBrain.layer = LAYER_TOWERS;
+		goBrain.layer = TOWER_LAYER;
 		TowerResearchData coLaser = new TowerResearchData();
 		coLaser._Tower = TowerAsset(TOWER_LASER);
 		coLaser._ResearchCost = 60;
@@ -50,21 +50,16 @@ public static partial class Scenes
 	/// </summary>
 	public static void LayTowerBar(GameObject goGUIRoot, GUICamera coGUI)
 	{
-		// The menus lie before the HUD, in GUI units (GUICamera's icon sizes); the bar along the bottom.
+		// The menus lie before the HUD; sizes in GUI units (GUICamera's icon sizes).
 		Vector3 vCentre = coGUI._GUICamera.transform.position + new Vector3(0, 0, 15);
-		if (coGUI._TowerIcons == null)
-		{
-			coGUI._TowerIcons = Make("TowerIcons", goGUIRoot, new Vector3(0, 30 - coGUI._GUICamera.orthographicSize, 20));
-			coGUI._TowerIcons.layer = LAYER_GUI;
-		}
-		// GUICamera sets each icon's x in the bar, right-aligned, and keeps its height.
+		// In the bar (the GUI panel's _TowerIcons) GUICamera sets each icon's x, right-aligned.
 		string[] tTowers = { TOWER_CANNON, TOWER_LASER };
 		for (int i = 0; i < tTowers.Length; ++i)
 		{
-			GameObject goButton = MakeGUIIcon("Btn" + tTowers[i], coGUI._TowerIcons, Vector3.zero, true);
-			FastGUITextureC coIcon = AddIcon(goButton);
-			MakeGUIIcon("Tower-off", goButton, Vector3.zero, false);
-			MakeGUIText("Price", goButton, new Vector3(0, -22, 0));
+			GameObject goButton = MakeTowerGUI("Btn" + tTowers[i], coGUI._TowerIcons, Vector3.zero, true);
+			FastGUITextureC coIcon = AddTowerIcon(goButton);
+			MakeTowerGUI("Tower-off", goButton, Vector3.zero, false);
+			MakeTowerText("Price", goButton, new Vector3(0, -22, 0));
 			FadeInOutTowerIcon coFade = goButton.AddComponent<FadeInOutTowerIcon>();
 			coFade._COFastGUI = new FastGUITextureC[] { coIcon };
 			coFade._FadeOutAction = FadeInOutTowerIcon.EFadeOutAction.ACTIVE_FALSE;
@@ -74,27 +69,27 @@ public static partial class Scenes
 
 		// The menu of a tapped tower, which it follows: the hold-to-sell button with its refund and ring.
 		GameObject goMenu = Make("MenuTowerSelect", goGUIRoot, Vector3.zero);
-		goMenu.layer = LAYER_GUI;
+		goMenu.layer = TOWER_GUI_LAYER;
 		goMenu.transform.position = vCentre;
 		goMenu.AddComponent<GUIMenuTowerSelect>();
-		GameObject goSell = MakeGUIIcon("BtnSell", goMenu, new Vector3(0, 45, 0), true);
+		GameObject goSell = MakeTowerGUI("BtnSell", goMenu, new Vector3(0, 45, 0), true);
 		GuiButtonSell coSell = goSell.AddComponent<GuiButtonSell>();
-		coSell._TextSellPrice = MakeGUIText("Price", goSell, new Vector3(0, -10, 0)).gameObject;
+		coSell._TextSellPrice = MakeTowerText("Price", goSell, new Vector3(0, -10, 0)).gameObject;
 		coSell._ScaleShake = goSell.AddComponent<DialogScaleInOut>();
 		coSell._ScaleShake._HideOnAwake = false;
 		coSell._ScaleShake._FadeInOutTime = 0.2f;
-		coSell._ProgressRing = MakeRing(goSell, out coSell._MeshUpgradeProgress);
+		coSell._ProgressRing = MakeTowerRing(goSell, out coSell._MeshUpgradeProgress);
 
 		// The brain tower's menu, opened round the brain: a research button a tower.
 		GameObject goBrainMenu = Make("MenuTowerBrain", goGUIRoot, Vector3.zero);
-		goBrainMenu.layer = LAYER_GUI;
+		goBrainMenu.layer = TOWER_GUI_LAYER;
 		goBrainMenu.transform.position = vCentre;
 		GUIMenuTowerBrain coBrainMenu = goBrainMenu.AddComponent<GUIMenuTowerBrain>();
-		coBrainMenu._ThinkingIcon = MakeGUIIcon("ThinkingIcon", goBrainMenu, Vector3.zero, false);
-		GameObject goResearch = MakeGUIIcon("BtnBrain" + TOWER_LASER, goBrainMenu, Vector3.zero, true);
-		AddIcon(goResearch);
-		AddIcon(MakeGUIIcon("Tower-off", goResearch, Vector3.zero, false));
-		MakeGUIText("Price", goResearch, new Vector3(0, -22, 0));
+		coBrainMenu._ThinkingIcon = MakeTowerGUI("ThinkingIcon", goBrainMenu, Vector3.zero, false);
+		GameObject goResearch = MakeTowerGUI("BtnBrain" + TOWER_LASER, goBrainMenu, Vector3.zero, true);
+		AddTowerIcon(goResearch);
+		AddTowerIcon(MakeTowerGUI("Tower-off", goResearch, Vector3.zero, false));
+		MakeTowerText("Price", goResearch, new Vector3(0, -22, 0));
 		goResearch.AddComponent<ScaleShake>().m_fConstMaxAmp = 0.2f;
 		goResearch.AddComponent<GuiButtonBrainTower>().AvailableTower = TowerAsset(TOWER_LASER);
 	}
@@ -121,7 +116,7 @@ public static partial class Scenes
 	{
 		GameObject go = MakeButton(strName, s_goTowerAssets, Vector3.zero, new Vector3(0.5f, 0.6f, 0.5f));
 		go.tag = "Tower";
-		go.layer = LAYER_TOWERS;
+		go.layer = TOWER_LAYER;
 		Tower coTower = go.AddComponent<Tower>();
 		coTower._Cost = tCost;
 		coTower._Range = tRange;
@@ -164,7 +159,7 @@ public static partial class Scenes
 	/// </summary>
 	static void MakeIconUpgrade()
 	{
-		GameObject go = MakeGUIIcon("IconUpgrade", s_goTowerAssets, new Vector3(0, 0, 10), false);
+		GameObject go = MakeTowerGUI("IconUpgrade", s_goTowerAssets, new Vector3(0, 0, 10), false);
 		go.AddComponent<AudioSource>().clip = new AudioClip("upgrade", 0.5f);
 		GUIIconUpgrade coIcon = go.AddComponent<GUIIconUpgrade>();
 		coIcon._ScaleShake = go.GetComponent<ScaleShake>();
@@ -172,8 +167,8 @@ public static partial class Scenes
 		coIcon._SfxPressed = go.GetComponent<AudioSource>();
 		coIcon._MeshObjActive = go.GetComponent<MeshRenderer>();
 		coIcon._MeshObjNotActive = Make("Icon-off", go, Vector3.zero).AddComponent<MeshRenderer>();
-		coIcon._TextUpgradePrice = MakeGUIText("Price", go, new Vector3(0, -10, 0)).gameObject;
-		coIcon._ProgressRing = MakeRing(go, out coIcon._MeshUpgradeProgress);
+		coIcon._TextUpgradePrice = MakeTowerText("Price", go, new Vector3(0, -10, 0)).gameObject;
+		coIcon._ProgressRing = MakeTowerRing(go, out coIcon._MeshUpgradeProgress);
 	}
 
 	static T MakeTowerPlace<T>(string strName, GameObject goParent, Vector3 vPos) where T : TowerPlace
@@ -191,10 +186,10 @@ public static partial class Scenes
 	/// <summary>
 	/// Drawn by the GUI camera; a button is also hit through it (GUICamera's rays).
 	/// </summary>
-	static GameObject MakeGUIIcon(string strName, GameObject goParent, Vector3 vLocalPos, bool bButton)
+	static GameObject MakeTowerGUI(string strName, GameObject goParent, Vector3 vLocalPos, bool bButton)
 	{
 		GameObject go = Make(strName, goParent, vLocalPos);
-		go.layer = LAYER_GUI;
+		go.layer = TOWER_GUI_LAYER;
 		go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
 		if (bButton)
 		{
@@ -204,14 +199,14 @@ public static partial class Scenes
 		return go;
 	}
 
-	static TextMesh MakeGUIText(string strName, GameObject goParent, Vector3 vLocalPos)
+	static TextMesh MakeTowerText(string strName, GameObject goParent, Vector3 vLocalPos)
 	{
 		TextMesh coText = MakeText(strName, goParent, vLocalPos, "");
 		coText.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
 		return coText;
 	}
 
-	static FastGUITextureC AddIcon(GameObject go)
+	static FastGUITextureC AddTowerIcon(GameObject go)
 	{
 		FastGUITextureC coIcon = go.AddComponent<FastGUITextureC>();
 		coIcon.Wymiary = new Vector2(44, 44);
@@ -223,10 +218,10 @@ public static partial class Scenes
 	/// <summary>
 	/// A progress ring: a strip of 16 segments (two rows of vertex colours) that ProgressRing fades in.
 	/// </summary>
-	static ProgressRing MakeRing(GameObject goParent, out MeshRenderer coRenderer)
+	static ProgressRing MakeTowerRing(GameObject goParent, out MeshRenderer coRenderer)
 	{
 		GameObject go = Make("Ring", goParent, Vector3.zero);
-		go.layer = LAYER_GUI;
+		go.layer = TOWER_GUI_LAYER;
 		coRenderer = go.AddComponent<MeshRenderer>();
 		coRenderer.sharedMaterial = new Material((Shader)null);
 		MeshFilter coFilter = go.AddComponent<MeshFilter>();
