@@ -134,15 +134,10 @@ public static partial class Scenes
 		coRange._COMeshReneder.sharedMaterial = new Material((Shader)null);
 		coTower._TowerRangeActive = goRange;
 
-		// Shows while a monster is in range, with its trail.
+		// Shows while a monster is in range.
 		GameObject goIndicator = Make("InRange", go, Vector3.zero);
 		goIndicator.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
 		goIndicator.AddComponent<TowerRBIndicator>()._ParentTower = coTower;
-		GameObject goTrail = Make("Trail", goIndicator, Vector3.zero);
-		goTrail.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
-		TowerRBTrail coTrail = goTrail.AddComponent<TowerRBTrail>();
-		coTrail._NumRows = 4;
-		coTrail._AnimTotalTime = 1;
 
 		if (bCannon)
 		{
