@@ -14,6 +14,7 @@ public class Monster : MonoBehaviour
 	public float _Health = 10.0f;			// times Level's armour multiplier
 	public float _Money = 5.0f;				// given on a kill
 	public float _CoinsMoney = 0.0f;		// dropped as coins on a kill
+	public GameObject _PowerUp;				// pickup it carries, thrown beside the path on a kill
 	public int _MaxGems = 1;				// gems taken at the pool
 	public float _DyingTime = 0.5f;
 	public FxManager.EFxId _FxDie = FxManager.EFxId.NONE;
@@ -262,10 +263,17 @@ public class Monster : MonoBehaviour
 
 		GameStatus.instance.EvMonsterKilled(this, _Money);
 
+		Vector3 vSplineDir = m_CORNS.GetPosition(Mathf.Clamp(m_fSplinePos + 0.05f, 0.0f, 1.0f)) - m_CORNS.GetPosition(Mathf.Clamp(m_fSplinePos - 0.05f, 0.0f, 1.0f));
 		if (_CoinsMoney > 0.0f)
-		{
-			Vector3 vSplineDir = m_CORNS.GetPosition(Mathf.Clamp(m_fSplinePos + 0.05f, 0.0f, 1.0f)) - m_CORNS.GetPosition(Mathf.Clamp(m_fSplinePos - 0.05f, 0.0f, 1.0f));
 			CoinsManager.instance.CreateCoins(m_COTransform.position, vSplineDir, _CoinsMoney);
+
+		if (_PowerUp != null)
+		{
+			GameObject goPowerUp = Instantiate(_PowerUp, m_COTransform.position, _PowerUp.transform.rotation) as GameObject;
+			PowerUpStage coPowerUp = goPowerUp.GetComponent<PowerUpStage>();
+			coPowerUp.SetSplineDir(vSplineDir);
+			coPowerUp.SetMonsterCarring(this);
+			CoinsManager.instance.AddPowerUp(goPowerUp);
 		}
 
 		if (_FxDie != FxManager.EFxId.NONE)

@@ -2,35 +2,22 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Power-ups of the stage. A killed monster may throw a pickup beside the path; a tapped pickup flies
-/// to the gems pool and is kept here (AddPowerUp), filling the power-up button, or waiting behind
-/// the one on it. Dragging the button fires its power-up (ActivatePowerUp). One effect of a kind at
-/// a time: while one runs, its kind goes back on the button; the effect reports its end (EndPower*).
+/// Power-ups of the stage. A killed monster that carries a pickup throws it beside the path; a tapped
+/// pickup flies to the gems pool and is kept here (AddPowerUp), filling the power-up button, or
+/// waiting behind the one on it. Dragging the button fires its power-up (ActivatePowerUp). One
+/// effect of a kind at a time: while one runs, its kind goes back on the button; the effect reports
+/// its end (EndPower*). It sits in the GUI panel, beside the button.
 /// </summary>
 [AddComponentMenu("Scripts/Managers/PowerUpManager")]
 public class PowerUpManager : TSingleton<PowerUpManager>
 {
 	public GUIButtonPowerUp _Button;
-	public GameObject[] _PowerUps = new GameObject[0];	// pickup prefabs a killed monster may throw
-	public float _DropChance = 0.1f;					// chance a kill throws one
 	public GameObject _SlowCloud;						// slow cloud prefab, started at the gems pool
 
 	private List<PowerUpStage> m_vCashed = new List<PowerUpStage>();
 	private StormCloud m_COStormCloud;
 	private Tornado m_COTornado;
 	private SlowCloud m_COSlowCloud;
-
-	protected override void Awake()
-	{
-		base.Awake();
-		GameStatus.EventMonsterKilled += EvMonsterKilled;
-	}
-
-	protected override void OnDestroy()
-	{
-		GameStatus.EventMonsterKilled -= EvMonsterKilled;
-		base.OnDestroy();
-	}
 
 	public void AddPowerUp(PowerUpStage p)
 	{
@@ -132,18 +119,5 @@ public class PowerUpManager : TSingleton<PowerUpManager>
 				coTower.gameObject.SendMessage("StartUpgrade");
 			}
 		}
-	}
-
-	void EvMonsterKilled(Monster coMonster)
-	{
-		if (_PowerUps.Length == 0 || Random.value >= _DropChance)
-			return;
-
-		GameObject goPrefab = _PowerUps[Random.Range(0, _PowerUps.Length)];
-		GameObject go = Instantiate(goPrefab, coMonster.transform.position, goPrefab.transform.rotation) as GameObject;
-		// Thrown sideways from the path where the monster died.
-		float fPos = coMonster.SplinePos;
-		go.GetComponent<PowerUpStage>().SetSplineDir(coMonster.Spline.GetPosition(Mathf.Min(fPos + 0.05f, 1.0f)) - coMonster.Spline.GetPosition(Mathf.Max(fPos - 0.05f, 0.0f)));
-		CoinsManager.instance.AddPowerUp(go);
 	}
 }

@@ -16,6 +16,8 @@ public class Wave : MonoBehaviour
 	public GameObject[] _Monsters;
 	public int[] _NumMonsters;
 	public float _EmitInterval = 1.0f;
+	// Pickups carried by the wave's first monsters, one each.
+	public GameObject[] _PowerUps = new GameObject[0];
 	// Seconds from activation (the end of the previous wave) to the first monster.
 	public float _Delay = 10.0f;
 
@@ -31,6 +33,7 @@ public class Wave : MonoBehaviour
 	float m_fTimer;
 	int m_nGroup;
 	int m_nEmitted;
+	int m_nEmittedAll;
 	int m_nWaveID;
 
 	public int WaveID
@@ -87,6 +90,7 @@ public class Wave : MonoBehaviour
 		m_fTimer = 0.0f;
 		m_nGroup = 0;
 		m_nEmitted = 0;
+		m_nEmittedAll = 0;
 
 		WaveManager.instance.EvWaveStartedEmiting(this);
 		if (EventWaveStartedEmiting != null)
@@ -107,6 +111,9 @@ public class Wave : MonoBehaviour
 		Monster coMonster = goMonster.GetComponent<Monster>();
 		MonsterManager.instance.AddMonster(coMonster);
 		coMonster.SetPath(Level.instance.GetWavePathIn(), true);
+		if (m_nEmittedAll < _PowerUps.Length)
+			coMonster._PowerUp = _PowerUps[m_nEmittedAll];
+		++m_nEmittedAll;
 
 		if (++m_nEmitted >= GroupCount(m_nGroup))
 		{
