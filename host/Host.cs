@@ -77,6 +77,11 @@ public static class Host
 				case "wait":
 					Wait(Num(tWords[1]));
 					break;
+				case "gui":
+					// The label of an on-screen GUI button or toggle (the debug console's), pressed in the next frame.
+					GUI.pressedButton = strLine.Substring(strLine.IndexOf("gui") + 3).Trim();
+					Step();
+					break;
 				case "screen":
 					PrintScreen();
 					break;

@@ -267,7 +267,8 @@ public class Console : MonoBehaviour
 			{
 				m_nLiczbaPrzejscGry = Convert.ToInt32(strNumTries);
 				PlayerPrefsWrapper.SetIntSecure("NumFinishedGame",m_nLiczbaPrzejscGry);
-				WaveManager.instance.ExtraMonstersInWave = -0.2f + 0.2f*Mathf.Clamp(m_nLiczbaPrzejscGry,0,3);
+				if (WaveManager.instance != null)
+					WaveManager.instance.ExtraMonstersInWave = -0.2f + 0.2f*Mathf.Clamp(m_nLiczbaPrzejscGry,0,3);
 			}
 
 			GUILayout.EndHorizontal();

@@ -55,6 +55,8 @@ public static partial class Scenes
 		GameObject goMusic = new GameObject("Music");
 		goMusic.AddComponent<AudioSource>().clip = new AudioClip("MenuMusic", 60f);
 		goMusic.AddComponent<MusicManager>();
+
+		LayConsole(null);
 	}
 
 	/// <summary>

@@ -87,7 +87,7 @@ public static partial class Scenes
 	static void LayDialogEndGame(GameObject goGUIRoot, GUICamera coGUI)
 	{
 		GameObject go = Make("DialogEndGame", goGUIRoot, new Vector3(0, 0, 7));
-		go.layer = 8;
+		go.layer = 9;
 		go.AddComponent<BoxCollider>().size = new Vector3(288, 480, 1);
 		ClipEvent.Add(go, "DlgEndGamePopUp", 0.5f, "EvPopUpEnd");
 		go.animation.AddClip("DlgEndGameShake", 0.5f);
@@ -105,7 +105,7 @@ public static partial class Scenes
 		co._GreenCrystals = new GameObject[10];
 		for (int i = 0; i < co._GreenCrystals.Length; ++i)
 		{
-			co._GreenCrystals[i] = MakeDrawn("Gem" + i, go, new Vector3(-108 + 24 * i, 110, 1));
+			co._GreenCrystals[i] = MakeDrawn("Crystal" + i, go, new Vector3(-108 + 24 * i, 110, 1));
 			co._GreenCrystals[i].AddComponent<AudioSource>().clip = new AudioClip("GemShow", 0.2f);
 		}
 
@@ -139,17 +139,6 @@ public static partial class Scenes
 
 		coGUI._GODialogEndGame = go;
 		coGUI._CODialogEndGame = co;
-	}
-
-	/// <summary>
-	/// An object drawn with a placeholder, on its parent's layer.
-	/// </summary>
-	static GameObject MakeDrawn(string strName, GameObject goParent, Vector3 vLocalPos)
-	{
-		GameObject go = Make(strName, goParent, vLocalPos);
-		go.layer = goParent.layer;
-		go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
-		return go;
 	}
 
 	static AudioSource AddSound(GameObject go, string strClip, float fLength)
