@@ -2,7 +2,8 @@
 // had here. Sign-in signs a local player in (GAME_PLAYER_ID / GAME_PLAYER_NAME, else "local-player"/"Player");
 // submitted scores and unlocked achievements are kept in a file (GAME_PLAY_SERVICES_FILE, else
 // <data folder>/playservices.txt), shared by every install that names the same file, and leaderboards are ranked
-// and answered from what was submitted. Answers come on the next frame, as the plugin's do.
+// and answered from what was submitted. Answers come on the next frame, as the plugin's do; with no network
+// (the engine's internetReachability) sign-in fails.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -42,6 +43,7 @@ public static class GPGManager
 	public static event Action<string, bool> unlockAchievementSucceededEvent;
 
 	internal static void FireAuthenticationSucceeded(string id) { if (authenticationSucceededEvent != null) authenticationSucceededEvent(id); }
+	internal static void FireAuthenticationFailed(string error) { if (authenticationFailedEvent != null) authenticationFailedEvent(error); }
 	internal static void FireUserSignedOut() { if (userSignedOutEvent != null) userSignedOutEvent(); }
 	internal static void FireLoadScoresSucceeded(List<GPGScore> list) { if (loadScoresSucceededEvent != null) loadScoresSucceededEvent(list); }
 	internal static void FireSubmitScoreSucceeded(string id) { if (submitScoreSucceededEvent != null) submitScoreSucceededEvent(id, new Dictionary<string, object>()); }
@@ -108,6 +110,13 @@ public static class PlayGameServices
 		if (!ms_bInitialized)
 		{
 			Debug.Log("[play services] not initialised");
+			return;
+		}
+		// Signing in needs the network.
+		if (Application.internetReachability == NetworkReachability.NotReachable)
+		{
+			Debug.Log("[play services] sign-in failed: no network");
+			PlatformCallbacks.Post(delegate { GPGManager.FireAuthenticationFailed("network error"); });
 			return;
 		}
 		PlatformCallbacks.Post(delegate

@@ -32,8 +32,13 @@ public static class IDCloudWrapperAndroid
 		return JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(ServerFile));
 	}
 
+	/// <summary>
+	/// The plugin starts with the cloud off and unavailable until the game turns it on after sign-in.
+	/// </summary>
 	public static void Init()
 	{
+		CloudEnabled = false;
+		CloudAvailable = false;
 		ms_vForCloud.Clear();
 		ms_vFromCloud = null;
 	}
