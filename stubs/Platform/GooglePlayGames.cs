@@ -1,5 +1,6 @@
 // Stand-in for the Google Play game services plugin (PlayGameServices, GPGManager and its types), which cannot be
-// had here. Sign-in signs a local player in (GAME_PLAYER_ID / GAME_PLAYER_NAME, else "local-player"/"Player");
+// had here. Sign-in signs a local player in (GAME_PLAYER_ID / GAME_PLAYER_NAME, else "local-player"/"Player"), and
+// the device remembers it until it signs out: a silent sign-in succeeds only while it does;
 // submitted scores and unlocked achievements are kept in a file (GAME_PLAY_SERVICES_FILE, else
 // <data folder>/playservices.txt), shared by every install that names the same file, and leaderboards are ranked
 // and answered from what was submitted. Answers come on the next frame, as the plugin's do; with no network
@@ -100,8 +101,25 @@ public static class PlayGameServices
 		ms_bSignedIn = false;
 	}
 
+	/// <summary>
+	/// The device remembers the account that signed in (in <data folder>/playservices-account.txt) until it signs out.
+	/// </summary>
+	public static string AccountFile
+	{
+		get { return Path.Combine(Engine.DataFolder, "playservices-account.txt"); }
+	}
+
+	/// <summary>
+	/// Signs in without asking only the account this device remembers.
+	/// </summary>
 	public static void attemptSilentAuthentication()
 	{
+		if (ms_bInitialized && !File.Exists(AccountFile))
+		{
+			Debug.Log("[play services] silent sign-in failed: no account on this device");
+			PlatformCallbacks.Post(delegate { GPGManager.FireAuthenticationFailed("sign-in required"); });
+			return;
+		}
 		authenticate();
 	}
 
@@ -122,6 +140,8 @@ public static class PlayGameServices
 		PlatformCallbacks.Post(delegate
 		{
 			ms_bSignedIn = true;
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(AccountFile)));
+			File.WriteAllText(AccountFile, PlayerId);
 			Debug.Log("[play services] signed in as " + PlayerId);
 			GPGManager.FireAuthenticationSucceeded(PlayerId);
 		});
@@ -135,6 +155,7 @@ public static class PlayGameServices
 	public static void signOut()
 	{
 		ms_bSignedIn = false;
+		File.Delete(AccountFile);
 		Debug.Log("[play services] signed out");
 		PlatformCallbacks.Post(GPGManager.FireUserSignedOut);
 	}

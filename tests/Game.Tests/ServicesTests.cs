@@ -28,10 +28,11 @@ public class ServicesTests : GameTest
 	}
 
 	/// <summary>
-	/// A save past its first launch, with silent sign-in on, started from the title screen.
+	/// A save past its first launch, with silent sign-in on and the account remembered, started from the title screen.
 	/// </summary>
 	static void BootSignedIn()
 	{
+		File.WriteAllText(PlayGameServices.AccountFile, "local-player");
 		PlayerPrefsWrapper.SetIntSecure("LaunchFirstTime", 1);
 		PlayerPrefsWrapper.SetIntSecure("InitVers1.2", 1);
 		PlayerPrefs.SetInt("SilentLogInEnabled", 1);
