@@ -3,6 +3,11 @@ using UnityEngine;
 public static partial class Scenes
 {
 	/// <summary>
+	/// The stages that are not part of the install: the planet's icons and the download dialog list them.
+	/// </summary>
+	public static readonly string[] DOWNLOADABLE_STAGES = { "Stage0.1", "Stage0.2" };
+
+	/// <summary>
 	/// Where a downloadable stage's bundle is served from; the planet's icon and the download dialog name the same URL,
 	/// so the engine's cache answers both alike.
 	/// </summary>
@@ -13,14 +18,13 @@ public static partial class Scenes
 
 	/// <summary>
 	/// The dialog that asks to download the stages not yet on the device (YES / NO), shows each file's progress and
-	/// then that all are downloaded, or the error. Laid out under a GUI object, on its layer (it hides itself on Awake
-	/// and scales in and out); the caller lists it in its DialogManager's _Dialogs, which shows it by its name
-	/// "DialogDownload".
+	/// then that all are downloaded, or the error. Laid out on a dialog layer (it hides itself on Awake and scales in
+	/// and out); the caller lists it in its DialogManager's _Dialogs, which shows it by its name "DialogDownload".
 	/// </summary>
-	public static DialogDownload LayDownloadDialog(GameObject goParent, Vector3 vLocalPos, params string[] tStages)
+	public static DialogDownload LayDownloadDialog(GameObject goParent, Vector3 vLocalPos, int nLayer, string[] tStages)
 	{
 		GameObject go = Make("DialogDownload", goParent, vLocalPos);
-		go.layer = goParent.layer;
+		go.layer = nLayer;
 		go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
 		DialogDownload coDialog = go.AddComponent<DialogDownload>();
 		coDialog._IsModal = true;
@@ -42,5 +46,21 @@ public static partial class Scenes
 			coDialog._Bundles[i]._Url = StageBundleUrl(tStages[i]);
 		}
 		return coDialog;
+	}
+
+	/// <summary>
+	/// The planet's downloadable stages: their icons name their bundle's URL, and the stage panel says such a stage is
+	/// not downloaded (and offers no Start) until the engine's cache holds it.
+	/// </summary>
+	public static void MarkDownloadableStages(PlanetStageIcon[] tIcons)
+	{
+		foreach (PlanetStageIcon coIcon in tIcons)
+		{
+			if (System.Array.IndexOf(DOWNLOADABLE_STAGES, coIcon.name) >= 0)
+			{
+				coIcon._IsDownloable = true;
+				coIcon._DownloadURL = StageBundleUrl(coIcon.name);
+			}
+		}
 	}
 }

@@ -50,7 +50,8 @@ public static partial class Scenes
 		MenuHelp coHelp = MakeHelp(coCameraScript);
 		DialogConfirm coConfirm = MakeConfirm();
 		DialogJellypedia coJellypedia = MakeJellypedia(coCameraScript);
-		coManager._Dialogs = new TDialog[] { coMain, coCredits, coHelp, coConfirm, coJellypedia };
+		DialogDownload coDownload = LayDownloadDialog(null, new Vector3(0f, 0f, -5f), DIALOG_LAYER, DOWNLOADABLE_STAGES);
+		coManager._Dialogs = new TDialog[] { coMain, coCredits, coHelp, coConfirm, coJellypedia, coDownload };
 
 		GameObject goMusic = new GameObject("Music");
 		goMusic.AddComponent<AudioSource>().clip = new AudioClip("MenuMusic", 60f);

@@ -285,5 +285,6 @@ public static partial class Scenes
 		coSelector._SfxIconAppear = coIconManager._SfxIconAppear;
 		coSelector._DialogSaveAllCrystals = coSaveAllCrystals;
 		coSelector._IntroStory = new GameObject[] { MakeStory("StoryIntro1", goPrefabs), MakeStory("StoryIntro2", goPrefabs) };
+		MarkDownloadableStages(tIcons);
 	}
 }

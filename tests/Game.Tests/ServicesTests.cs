@@ -27,9 +27,16 @@ public class ServicesTests : GameTest
 		return File.Exists(StoreFile) && File.ReadAllText(StoreFile).Contains("achievement\tlocal-player\t" + strServiceId);
 	}
 
+	/// <summary>
+	/// Something drawn at this path (or ending in it).
+	/// </summary>
 	static bool Shown(string strPath)
 	{
-		return Host.ScreenLines().Exists(s => s == strPath || s.StartsWith(strPath + ":"));
+		return Host.ScreenLines().Exists(delegate(string s)
+		{
+			s = s.Contains(": \"") ? s.Substring(0, s.IndexOf(": \"")) : s;
+			return s == strPath || s.EndsWith("/" + strPath);
+		});
 	}
 
 	static string Text(string strName)
@@ -63,6 +70,22 @@ public class ServicesTests : GameTest
 	{
 		Host.Tap("1.Start Game");
 		Host.Wait(3f);
+	}
+
+	/// <summary>
+	/// Past the tutorial, with these stages open, from the main menu to the planet.
+	/// </summary>
+	static void ToThePlanet(params string[] tOpen)
+	{
+		PlayerPrefsWrapper.SetIntSecure("PlanetAnimStartGame", 1);
+		PlayerPrefsWrapper.SetIntSecure("Stage1.0State", (int)PlanetStageIcon.EStageStatus.STAGE_STATE_COMPLETED);
+		foreach (string strStage in tOpen)
+		{
+			PlayerPrefsWrapper.SetIntSecure(strStage + "State", (int)PlanetStageIcon.EStageStatus.STAGE_STATE_AVAILABLE);
+		}
+		Host.Tap("1.Start Game");
+		Assert.True(Host.RunUntilScene("Planeta", 10f));
+		Host.Wait(1f);
 	}
 
 	[Fact]
@@ -197,5 +220,109 @@ public class ServicesTests : GameTest
 		Host.Wait(0.2f);
 		Assert.True(Unlocked("CgkI98yu7JALEAIQBw"));
 		Assert.True(Shown("DialogMain/BtnLogOut"));
+	}
+
+	[Fact]
+	public void ThePlanetsStagePanelShowsTheFriendsRankOnTheStagesBoard()
+	{
+		File.WriteAllText(StoreFile, "score\tCgkI98yu7JALEAIQHQ\tfriend\tAnna\t5000\nscore\tCgkI98yu7JALEAIQHQ\tlocal-player\tPlayer\t3000\n"
+			+ "score\tCgkI98yu7JALEAIQHQ\tfriend2\tBob\t1000\nscore\tCgkI98yu7JALEAIQHg\tfriend\tAnna\t5000\n");
+		LaunchSignedIn();
+		ToThePlanet("Stage1.1", "Stage1.2");
+		Host.Tap("Stage1.1");
+		Host.Wait(1f);
+		Assert.Equal("Rank: 2", Text("GameCenterRank"));
+
+		// On a board without the player's score the player is not ranked.
+		Host.Tap("Stage1.2");
+		Host.Wait(1f);
+		Host.Tap("Stage1.2");
+		Host.Wait(1f);
+		Assert.Equal("Pudding Rock", Text("TxtStageName"));
+		Assert.Equal("Rank: not ranked", Text("GameCenterRank"));
+	}
+
+	string ServerFolder
+	{
+		get { return Path.Combine(m_strDataDir, "server"); }
+	}
+
+	void Serve(string strStage)
+	{
+		Directory.CreateDirectory(ServerFolder);
+		File.WriteAllText(Path.Combine(ServerFolder, strStage + ".assetbundle"), strStage + "\n");
+	}
+
+	/// <summary>
+	/// The main menu's download dialog, shown by its DialogManager (no script of the game shows it).
+	/// </summary>
+	static void ShowDownloadDialog()
+	{
+		DialogManager.singleton.ShowDialog("DialogDownload");
+		Host.Wait(0.5f);
+	}
+
+	[Fact]
+	public void AStageNotDownloadedAsksDownloadsWithProgressAndThenStarts()
+	{
+		WWW.ServerFolder = ServerFolder;
+		Serve("Stage0.1");
+		Serve("Stage0.2");
+		Launch();
+		ToThePlanet("Stage1.1", "Stage0.1");
+		Host.Tap("Stage0.1");
+		Host.Wait(1f);
+		Assert.True(Shown("StartStageButton/TextStageDownload"));
+		Assert.False(Shown("StartStageButton/ButtonStartStage"));
+		Host.Tap("BackToMainMenu");
+		Assert.True(Host.RunUntilScene("MainMenu3D", 10f));
+
+		ShowDownloadDialog();
+		Assert.Equal("New stages are ready.\nDownload them now?", Text("TextStart"));
+		Host.Tap("YES");
+		Assert.StartsWith("File 1/2 : ", Text("TextDownload"));
+		Host.Wait(2f);
+		Assert.Equal("All stages downloaded!", Text("TextStart"));
+		Host.Tap("YES");
+		Host.Wait(0.5f);
+		Assert.False(Shown("DialogDownload"));
+
+		// The panel now offers the stage, and Start loads it.
+		ToThePlanet();
+		Host.Tap("Stage0.1");
+		Host.Wait(1f);
+		Assert.True(Shown("StartStageButton/ButtonStartStage"));
+		Host.Tap("ButtonStartStage");
+		Assert.Equal("Stage0.1", PlayerPrefsWrapper.GetStringSecure("LoadingStageName", ""));
+		Assert.True(Host.RunUntilScene("GUIpanel", 10f));
+	}
+
+	[Fact]
+	public void TheDownloadFetchesOnlyWhatIsNotCachedAndAFailureShowsItsError()
+	{
+		WWW.ServerFolder = ServerFolder;
+		Serve("Stage0.2");
+		File.WriteAllText(Path.Combine(m_strDataDir, "cache.txt"), Scenes.StageBundleUrl("Stage0.1") + "\t1\n");
+		Launch();
+		ShowDownloadDialog();
+		Host.Tap("YES");
+		Assert.StartsWith("File 2/2 : ", Text("TextDownload"));
+		Host.Wait(2f);
+		Assert.Equal("All stages downloaded!", Text("TextStart"));
+		Host.Tap("YES");
+		Host.Wait(0.5f);
+
+		// Nothing on the server for a stage not yet downloaded: the dialog says so and YES only closes it.
+		Caching.CleanCache();
+		File.Delete(Path.Combine(ServerFolder, "Stage0.2.assetbundle"));
+		ShowDownloadDialog();
+		Host.Tap("YES");
+		Host.Wait(0.5f);
+		Assert.Equal("Unable to connect !", Text("TextDownload"));
+		Assert.False(Shown("DialogDownload/NO"));
+		Host.Tap("YES");
+		Host.Wait(0.5f);
+		Assert.False(Shown("DialogDownload"));
+		Assert.False(Caching.IsVersionCached(Scenes.StageBundleUrl("Stage0.1"), 1));
 	}
 }
