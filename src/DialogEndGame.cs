@@ -226,9 +226,6 @@ public class DialogEndGame : TDialog
 			m_fTimerShowingPoints = 0f;
 			_SfxArcadePoints.Stop();
 			_StageRank.gameObject.SetActive(true);
-			// This is a placeholder until the friends request answers. The text is replaced by the
-			// rank or by the not-ranked text.
-			_StageRank.text = "...";
 			_TextNamePoints.text = FormatSummaryText("{0}:\n{1}\n{2}\n{3}\n-----------------------\n\n\n{4}\n");
 			_TextTotalPoints.text = m_nCurrentPointsTotal.ToString();
 			_TextNameTotalPoints.text = TSingleton<LocalizationManager>.singleton.GetText("ID_M_18");
@@ -443,7 +440,6 @@ public class DialogEndGame : TDialog
 			m_eCurrentState = EState.NOTHING;
 			m_fTimerShowingPoints = 0f;
 			_StageRank.gameObject.SetActive(true);
-			_StageRank.text = string.Empty;
 			// The fifth and sixth arguments add the hi-score label and the friends-rank label.
 			_TextNamePoints.text = FormatSummaryText("{0}\n{1}\n{2}\n{3}\n-----------------------\n\n\n{4}\n{5}");
 			CheckFailAnim();
@@ -583,6 +579,8 @@ public class DialogEndGame : TDialog
 				}
 				if (TSingleton<IDGameCenterWrapper>.singleton.IsLoggedIn)
 				{
+					// A placeholder until the friends request answers with the rank or the not-ranked text.
+					_StageRank.text = "...";
 					TSingleton<IDGameCenterWrapper>.singleton.RetrieveAppFriends("id.JD." + Level.instance.StageName);
 				}
 				else

@@ -185,28 +185,6 @@ public class ServicesTests : GameTest
 	}
 
 	[Fact]
-	public void CountersUnlockTheirAchievementsOnceReachedAndReportThem()
-	{
-		PlayerPrefsWrapper.SetIntSecure("JD_COINS_COLL", 998);
-		PlayerPrefsWrapper.SetIntSecure("JD_TOTAL_KILLED", 29999);
-		LaunchSignedIn();
-
-		JDAchievements.singleton.EvCoinPressed(null);
-		Host.Step();
-		Assert.False(Unlocked("CgkI98yu7JALEAIQBw"));
-		JDAchievements.singleton.EvCoinPressed(null);
-		JDAchievements.singleton.EvMonsteKilled(null);
-		Host.Step();
-		Assert.True(Unlocked("CgkI98yu7JALEAIQBw"));	// JD_E07: 1000 coins
-		Assert.True(Unlocked("CgkI98yu7JALEAIQEw"));	// JD_H03: 30000 monsters
-
-		// The counters are kept when their scene goes.
-		StartGame();
-		Assert.Equal(1000, PlayerPrefsWrapper.GetIntSecure("JD_COINS_COLL"));
-		Assert.Equal(30000, PlayerPrefsWrapper.GetIntSecure("JD_TOTAL_KILLED"));
-	}
-
-	[Fact]
 	public void AnAchievementEarnedSignedOutIsReportedWhenTheAchievementsButtonSignsIn()
 	{
 		PlayerPrefsWrapper.SetIntSecure("NumOpenedMainMenu", 3);
@@ -324,5 +302,89 @@ public class ServicesTests : GameTest
 		Host.Wait(0.5f);
 		Assert.False(Shown("DialogDownload"));
 		Assert.False(Caching.IsVersionCached(Scenes.StageBundleUrl("Stage0.1"), 1));
+	}
+
+	/// <summary>
+	/// Plays the stage to a win: every monster that walks onto the screen is shot down, the next wave called when
+	/// none is left.
+	/// </summary>
+	static void WinStage()
+	{
+		Host.Tap("GUIButtonPlay");
+		for (int i = 0; i < 3000 && Level.instance.StageState != Level.EGameState.END_GAME; ++i)
+		{
+			List<Monster> vMonsters = new List<Monster>(UnityEngine.Object.FindAllActive<Monster>());
+			foreach (Monster m in vMonsters)
+			{
+				if (m.transform.position.z > -3f)
+				{
+					m.Hit(1000f);
+				}
+			}
+			if (vMonsters.Count == 0)
+			{
+				WaveManager.instance.StartEmittingNow();
+			}
+			Host.Step();
+		}
+		Assert.Equal(Level.EGameState.END_GAME, Level.instance.StageState);
+	}
+
+	/// <summary>
+	/// From the main menu through the planet into Stage1.1 (laid out as the tutorial's), to the end of its intro.
+	/// </summary>
+	static void StartStage()
+	{
+		Engine.Scenes["Stage1.1"] = Engine.Scenes["Stage1.0"];
+		ToThePlanet("Stage1.1");
+		Host.Tap("Stage1.1");
+		Host.Wait(1f);
+		Host.Tap("ButtonStartStage");
+		Assert.True(Host.RunUntilScene("GUIpanel", 10f));
+		Host.Wait(4f);
+	}
+
+	[Fact]
+	public void AFinishedStageSubmitsItsScoreAndTheEndDialogShowsTheFriendsRank()
+	{
+		File.WriteAllText(StoreFile, "score\tCgkI98yu7JALEAIQHQ\tfriend\tAnna\t999999\nscore\tCgkI98yu7JALEAIQHQ\tfriend2\tBob\t1\n");
+		LaunchSignedIn();
+		StartStage();
+		WinStage();
+		Host.Wait(12f);
+
+		int nScore = PlayerPrefsWrapper.GetIntSecure("Stage1.1HiScore");
+		Assert.True(nScore > 1);
+		string strStore = File.ReadAllText(StoreFile);
+		Assert.Contains("score\tCgkI98yu7JALEAIQHQ\tlocal-player\tPlayer\t" + nScore + "\n", strStore);
+		Assert.Contains("score\tCgkI98yu7JALEAIQGg\tlocal-player\tPlayer\t" + nScore + "\n", strStore);
+		Assert.Equal("2", Text("StageRank"));
+	}
+
+	[Fact]
+	public void CountersUnlockTheirAchievementsOnceReachedAndReportThem()
+	{
+		PlayerPrefsWrapper.SetIntSecure("JD_COINS_COLL", 999);
+		PlayerPrefsWrapper.SetIntSecure("JD_TOTAL_KILLED", 29999);
+		LaunchSignedIn();
+		StartStage();
+		Host.Tap("GUIButtonPlay");
+		Host.Wait(1f);
+		Assert.False(Unlocked("CgkI98yu7JALEAIQEw"));
+		(UnityEngine.Object.FindObjectOfType(typeof(Monster)) as Monster).Hit(1000f);
+		Host.Step();
+		Assert.True(Unlocked("CgkI98yu7JALEAIQEw"));	// JD_H03: 30000 monsters
+		Assert.False(Unlocked("CgkI98yu7JALEAIQBw"));
+		Host.Wait(1f);
+		Host.Tap("Coin(Clone)");
+		Assert.True(Unlocked("CgkI98yu7JALEAIQBw"));	// JD_E07: 1000 coins
+
+		// The counters are kept when the stage is left.
+		WinStage();
+		Host.Wait(12f);
+		Host.Tap("ButtonNext");
+		Host.Wait(3f);
+		Assert.Equal(1000, PlayerPrefsWrapper.GetIntSecure("JD_COINS_COLL"));
+		Assert.True(PlayerPrefsWrapper.GetIntSecure("JD_TOTAL_KILLED") > 30000);
 	}
 }
