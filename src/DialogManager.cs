@@ -228,7 +228,9 @@ public class DialogManager : TSingleton<DialogManager>
 			{
 				m_coFocusDialog.EvMouseClick( nID, vPos, _Camera );
 			}
-            m_coFocusDialog.EvMouseButtonUp( nID, vPos, _Camera );
+            // The click may have closed the dialog at once (one without a transition).
+            if( m_coFocusDialog )
+                m_coFocusDialog.EvMouseButtonUp( nID, vPos, _Camera );
             return true;
         }
         return false;

@@ -14,7 +14,9 @@ public static partial class Scenes
 
 		GameObject goStorm = Make("StormCloud", goPrefabs, Vector3.zero);
 		goStorm.AddComponent<AudioSource>().clip = new AudioClip("Thunder", 0.5f);
-		ClipEvent.Add(goStorm, "StormCloudHide", 0.5f, "EvEndAnimation");
+		// The hide clip is the default one, played when the time is up; its end destroys the cloud.
+		AddClips(goStorm, null, "StormCloudHide", 0.5f, "EvEndAnimation");
+		goStorm.animation.AddClip("StormCloudHide", 0.5f);
 		StormCloud coStorm = goStorm.AddComponent<StormCloud>();
 		coStorm._AnimShowing = AnimationCurve.EaseInOut(0, 0, 1, 1);
 		coStorm._Car = MakeDrawn("Cloud", goStorm, Vector3.zero).transform;
@@ -87,9 +89,9 @@ public static partial class Scenes
 	static void LayDialogEndGame(GameObject goGUIRoot, GUICamera coGUI)
 	{
 		GameObject go = Make("DialogEndGame", goGUIRoot, new Vector3(0, 0, 7));
-		go.layer = 9;
+		go.layer = GUI_DIALOG_LAYER;
 		go.AddComponent<BoxCollider>().size = new Vector3(288, 480, 1);
-		ClipEvent.Add(go, "DlgEndGamePopUp", 0.5f, "EvPopUpEnd");
+		AddClips(go, null, "DlgEndGamePopUp", 0.5f, "EvPopUpEnd");
 		go.animation.AddClip("DlgEndGameShake", 0.5f);
 		DialogEndGame co = go.AddComponent<DialogEndGame>();
 
@@ -97,8 +99,11 @@ public static partial class Scenes
 		co._BackgroundLost = MakeDrawn("BackgroundLost", go, new Vector3(0, 0, 3));
 		co._Poswiata = MakeDrawn("Poswiata", go, new Vector3(0, 160, 2));
 		co._FxWon = MakeDrawn("FxWon", go, new Vector3(0, 160, 2));
+		co._Poswiata.SetActive(false);
+		co._FxWon.SetActive(false);
 		co._FailIcon = MakeDrawn("FailIcon", go, new Vector3(0, 100, 1));
 		co._FailIcon.AddComponent<Animation>().AddClip("FailIcon", 0.5f);
+		co._FailIcon.SetActive(false);
 		co._PerfectIcon = MakeDrawn("PerfectIcon", go, new Vector3(0, 160, 1)).AddComponent<GUICtrlAnim>();
 		co._GemTexture = new Texture2D(32, 32);
 		co._NewGemTexture = new Texture2D(32, 32);
@@ -110,7 +115,7 @@ public static partial class Scenes
 		}
 
 		GameObject goPoints = Make("Points", go, new Vector3(0, 0, 1));
-		goPoints.layer = 8;
+		goPoints.layer = go.layer;
 		co._TextNamePoints = MakeText("TextNamePoints", goPoints, new Vector3(-60, 60, 0), "");
 		co._TextPoints = MakeText("TextPoints", goPoints, new Vector3(60, 60, 0), "");
 		co._TextNameTotalPoints = MakeText("TextNameTotalPoints", goPoints, new Vector3(-60, -40, 0), "");
@@ -152,7 +157,7 @@ public static partial class Scenes
 	/// A pickup template: tapped on the map (layer 13), drawn with a sprite of the stage's sprite sheet, shrinking
 	/// as it flies to the gems pool.
 	/// </summary>
-	static T MakePowerUpPickup<T>(string strName, GameObject goParent, int nSprite) where T : PowerUpStage
+	public static T MakePowerUpPickup<T>(string strName, GameObject goParent, int nSprite) where T : PowerUpStage
 	{
 		GameObject go = Make(strName, goParent, Vector3.zero);
 		go.layer = 13;
