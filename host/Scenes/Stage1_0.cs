@@ -20,7 +20,7 @@ public static partial class Scenes
 		Camera coCamera = goCamera.AddComponent<Camera>();
 		coCamera.orthographic = true;
 		coCamera.orthographicSize = 3.3f;
-		coCamera.cullingMask = ~(1 << 8);
+		coCamera.cullingMask = ~((1 << 8) | (1 << GUI_DIALOG_LAYER) | (1 << LOADING_LAYER));
 		CameraStageEnter coEnter = goCamera.AddComponent<CameraStageEnter>();
 		coEnter._AnimCurve = AnimationCurve.EaseInOut(0, 0, 1, 1);
 		coEnter._AnimFov = AnimationCurve.EaseInOut(0, 0, 1, 1);

@@ -58,6 +58,7 @@ public class StageTests : GameTest
 		PlayerPrefsWrapper.SetStringSecure("LoadingStageName", "Planeta");
 		Application.LoadLevel("LoadingScreen");
 		Assert.True(Host.RunUntilScene("Planeta", 10f));
+		Host.Wait(1f);
 		Host.Tap("Stage1.0");
 		Host.Wait(1f);
 		Host.Tap("ButtonStartStage");
