@@ -123,10 +123,20 @@ public class GUICamera : MonoBehaviour
         if(!Level.instance)
         {
             m_bLoadingStage = true;
+            // A downloaded stage's scene comes from its bundle first; EvSceneDidLoad then runs the
+            // additive load and switches Update back on.
+            if (PlayerPrefsWrapper.GetIntSecure("DownloadStage", 0) == 1)
+            {
+                enabled = false;
+                StartCoroutine(AssetBundleLoader.LoadScene(PlayerPrefsWrapper.GetStringSecure("LoadingStageName", string.Empty), PlayerPrefsWrapper.GetStringSecure("DownloadURL", string.Empty), 1, EvSceneDidLoad, EvSceneFailLoad));
+            }
+            else
+            {
             // The stage name comes from saved preferences; an empty name starts a load with no
             // valid scene.
             m_AsyncOperation = Application.LoadLevelAdditiveAsync(PlayerPrefsWrapper.GetStringSecure("LoadingStageName", string.Empty));
             TSingleton<GUILoadingScreen2>.singleton.LoadingProgress = 0.2f;
+            }
         }
         // Icons must be registered before InitGuiForStage, which looks them up by tower prefab.
         m_COIconManager.InitAllIcons (_TowerIcons);

@@ -247,6 +247,7 @@ public class ServicesTests : GameTest
 		Serve("Stage0.1");
 		Serve("Stage0.2");
 		Launch();
+		Engine.Scenes["Stage0.1"] = Engine.Scenes["Stage1.0"];
 		ToThePlanet("Stage1.1", "Stage0.1");
 		Host.Tap("Stage0.1");
 		Host.Wait(1f);
@@ -273,6 +274,28 @@ public class ServicesTests : GameTest
 		Host.Tap("ButtonStartStage");
 		Assert.Equal("Stage0.1", PlayerPrefsWrapper.GetStringSecure("LoadingStageName", ""));
 		Assert.True(Host.RunUntilScene("GUIpanel", 10f));
+		// The GUI loads the stage's scene from its bundle, then the stage itself.
+		Host.Wait(2f);
+		Assert.True(AssetBundleLoader.IsBundleExist("Stage0.1"));
+		Assert.Equal("Stage0.1", Level.instance.StageName);
+	}
+
+	[Fact]
+	public void ADownloadedStageWhoseBundleCannotBeHadShowsTheLoadingErrorAndATapReturnsToTheMenu()
+	{
+		WWW.ServerFolder = ServerFolder;
+		File.WriteAllText(Path.Combine(m_strDataDir, "cache.txt"), Scenes.StageBundleUrl("Stage0.1") + "\t1\n");
+		Launch();
+		ToThePlanet("Stage1.1", "Stage0.1");
+		Host.Tap("Stage0.1");
+		Host.Wait(1f);
+		Host.Tap("ButtonStartStage");
+		Assert.True(Host.RunUntilScene("GUIpanel", 10f));
+		Assert.Equal("Error Downloading Stage!\nTap to return", Text("GameTip"));
+		Assert.True(Level.instance == null);
+
+		Host.Tap("GameTip");
+		Assert.True(Host.RunUntilScene("MainMenu3D", 5f));
 	}
 
 	[Fact]
