@@ -3,8 +3,8 @@ using System;
 using Random = UnityEngine.Random;
 
 /// <summary>
-/// A coin thrown out beside the path (or, with a GemLikeCoin, out of a boss). Tapped while it
-/// lies there it gives its money; after its active time, or landing off the coin mask or below
+/// A coin thrown out beside the path (or, with a GemLikeCoin, out of a boss). Tapped in flight or
+/// while it lies there, it gives its money; after its active time, or landing off the coin mask or below
 /// the screen, it is lost.
 /// </summary>
 [AddComponentMenu("Scripts/Inne/Coin")]

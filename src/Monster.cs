@@ -226,11 +226,8 @@ public class Monster : MonoBehaviour
 		vDir.Normalize();
 		vDir.y = 1.0f;
 		m_Fly.m_vDir = vDir.normalized;
-		m_Fly.m_fDistance = _TornadoFlyDist;
-		m_Fly.m_fInitFlyTime = _TornadoFlyTime;
 		m_Fly.m_fFlyTime = _TornadoFlyTime;
 		m_Fly.m_fSpeed = _TornadoFlyDist / _TornadoFlyTime;
-		m_Fly.m_vDestPos = m_COTransform.position + m_Fly.m_vDir * _TornadoFlyDist;
 		m_Fly.m_fMaxZ = Level.instance.RightBottomScreenBound.z;
 		m_eState = EState.FLYING;
 		return true;

@@ -29,46 +29,29 @@ public class RNS : MonoBehaviour
 
 	public Vector3 GetPosition(float fPos)
 	{
-		float t;
-		int i = FindSegment(fPos, out t);
-		// The end nodes stand in for the missing neighbours before the first and after the last.
-		Vector3 p0 = m_vNodes[Mathf.Max(i - 1, 0)];
-		Vector3 p1 = m_vNodes[i];
-		Vector3 p2 = m_vNodes[i + 1];
-		Vector3 p3 = m_vNodes[Mathf.Min(i + 2, m_vNodes.Length - 1)];
-		float t2 = t * t;
-		float t3 = t2 * t;
-		return 0.5f * (2.0f * p1 + (p2 - p0) * t + (2.0f * p0 - 5.0f * p1 + 4.0f * p2 - p3) * t2 + (3.0f * p1 - p0 - 3.0f * p2 + p3) * t3);
+		if (m_vNodes == null)
+			BuildSpline();
+		return CatmullRom(m_vNodes, m_fNodePos, fPos);
 	}
 
 	public float GetAngle(float fPos)
 	{
-		float t;
-		int i = FindSegment(fPos, out t);
-		return Mathf.Lerp(_Angles[i], _Angles[i + 1], t);
+		return LerpNodes(_Angles, fPos);
 	}
 
 	public float GetOrtographic(float fPos)
 	{
-		float t;
-		int i = FindSegment(fPos, out t);
-		return Mathf.Lerp(_Ortographic[i], _Ortographic[i + 1], t);
+		return LerpNodes(_Ortographic, fPos);
 	}
 
-	/// <summary>
-	/// Segment index for fPos and the fraction t (0..1) along that segment.
-	/// </summary>
-	private int FindSegment(float fPos, out float t)
+	// One value per node, interpolated linearly along the segment of fPos.
+	private float LerpNodes(float[] tValues, float fPos)
 	{
 		if (m_vNodes == null)
 			BuildSpline();
-		fPos = Mathf.Clamp01(fPos);
-		int i = 0;
-		while (i < m_vNodes.Length - 2 && fPos > m_fNodePos[i + 1])
-			++i;
-		float fSegment = m_fNodePos[i + 1] - m_fNodePos[i];
-		t = fSegment > 0.0f ? (fPos - m_fNodePos[i]) / fSegment : 0.0f;
-		return i;
+		float t;
+		int i = FindSegment(m_fNodePos, fPos, out t);
+		return Mathf.Lerp(tValues[i], tValues[i + 1], t);
 	}
 
 	/// <summary>
@@ -80,15 +63,54 @@ public class RNS : MonoBehaviour
 		int n = COTransform.childCount;
 		m_vNodes = new Vector3[n];
 		m_fNodePos = new float[n];
-		m_fMaxDistance = 0.0f;
+		for (int i = 0; i < n; ++i)
+			m_vNodes[i] = COTransform.GetChild(i).position;
+		m_fMaxDistance = PlaceNodes(m_vNodes, m_fNodePos);
+	}
+
+	/// <summary>
+	/// Places the nodes on the 0..1 scale by the distance between them (evenly when all are in one
+	/// place) and returns the length of the line through them. FastRNS shares this and CatmullRom.
+	/// </summary>
+	internal static float PlaceNodes(Vector3[] vNodes, float[] fNodePos)
+	{
+		int n = vNodes.Length;
+		float fLength = 0.0f;
 		for (int i = 0; i < n; ++i)
 		{
-			m_vNodes[i] = COTransform.GetChild(i).position;
 			if (i > 0)
-				m_fMaxDistance += Vector3.Distance(m_vNodes[i - 1], m_vNodes[i]);
-			m_fNodePos[i] = m_fMaxDistance;
+				fLength += Vector3.Distance(vNodes[i - 1], vNodes[i]);
+			fNodePos[i] = fLength;
 		}
 		for (int i = 0; i < n; ++i)
-			m_fNodePos[i] = m_fMaxDistance > 0.0f ? m_fNodePos[i] / m_fMaxDistance : (float)i / (n - 1);
+			fNodePos[i] = fLength > 0.0f ? fNodePos[i] / fLength : (float)i / (n - 1);
+		return fLength;
+	}
+
+	// The point at fPos of the Catmull-Rom spline through nodes placed by PlaceNodes.
+	internal static Vector3 CatmullRom(Vector3[] vNodes, float[] fNodePos, float fPos)
+	{
+		float t;
+		int i = FindSegment(fNodePos, fPos, out t);
+		// The end nodes stand in for the missing neighbours before the first and after the last.
+		Vector3 p0 = vNodes[Mathf.Max(i - 1, 0)];
+		Vector3 p1 = vNodes[i];
+		Vector3 p2 = vNodes[i + 1];
+		Vector3 p3 = vNodes[Mathf.Min(i + 2, vNodes.Length - 1)];
+		float t2 = t * t;
+		float t3 = t2 * t;
+		return 0.5f * (2.0f * p1 + (p2 - p0) * t + (2.0f * p0 - 5.0f * p1 + 4.0f * p2 - p3) * t2 + (3.0f * p1 - p0 - 3.0f * p2 + p3) * t3);
+	}
+
+	// Segment index for fPos (clamped to 0..1) and the fraction t (0..1) along that segment.
+	private static int FindSegment(float[] fNodePos, float fPos, out float t)
+	{
+		fPos = Mathf.Clamp01(fPos);
+		int i = 0;
+		while (i < fNodePos.Length - 2 && fPos > fNodePos[i + 1])
+			++i;
+		float fSegment = fNodePos[i + 1] - fNodePos[i];
+		t = fSegment > 0.0f ? (fPos - fNodePos[i]) / fSegment : 0.0f;
+		return i;
 	}
 }

@@ -21,24 +21,9 @@ public class EndStageTests : GameTest, IDisposable
 		Dispose();
 	}
 
-	static bool Shown(string strName)
-	{
-		return Host.ScreenLines().Exists(s => s == strName || s.EndsWith("/" + strName) || s.Contains("/" + strName + ":"));
-	}
-
 	static int NumShown(string strPrefix)
 	{
 		return Host.ScreenLines().FindAll(s => s.Contains("DialogEndGame/" + strPrefix)).Count;
-	}
-
-	static string Text(string strName)
-	{
-		return Host.Find(strName).GetComponent<TextMesh>().text;
-	}
-
-	static int Get(string strKey)
-	{
-		return PlayerPrefsWrapper.GetIntSecure(strKey, -1);
 	}
 
 	/// <summary>

@@ -40,4 +40,47 @@ public abstract class GameTest : IDisposable
 		Application.LoadLevel(strScene);
 		Host.Step();
 	}
+
+	/// <summary>
+	/// A start of the app on the save kept in the data folder, run to the main menu.
+	/// </summary>
+	protected static void Launch()
+	{
+		Engine.Reset();
+		Host.Start();
+		Assert.True(Host.RunUntilScene("MainMenu3D", 30f));
+	}
+
+	/// <summary>
+	/// Something drawn at this path, or ending in it at a name boundary (a bare name or a path's tail); a text
+	/// counts by its path, whatever it says.
+	/// </summary>
+	protected static bool Shown(string strPath)
+	{
+		return Host.ScreenLines().Exists(delegate(string s)
+		{
+			s = s.Contains(": \"") ? s.Substring(0, s.IndexOf(": \"")) : s;
+			return s == strPath || s.EndsWith("/" + strPath);
+		});
+	}
+
+	protected static string Text(string strName)
+	{
+		return Host.Find(strName).GetComponent<TextMesh>().text;
+	}
+
+	protected static void Set(string strKey, int nValue)
+	{
+		PlayerPrefsWrapper.SetIntSecure(strKey, nValue);
+	}
+
+	protected static int Get(string strKey)
+	{
+		return PlayerPrefsWrapper.GetIntSecure(strKey, -1);
+	}
+
+	protected static string LoadingStageName
+	{
+		get { return PlayerPrefsWrapper.GetStringSecure("LoadingStageName", string.Empty); }
+	}
 }

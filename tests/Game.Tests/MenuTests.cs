@@ -19,36 +19,6 @@ public class MenuTests : GameTest, IDisposable
 		Dispose();
 	}
 
-	/// <summary>
-	/// A start of the app on the save kept in the data folder, run to the main menu.
-	/// </summary>
-	static void Launch()
-	{
-		Engine.Reset();
-		Host.Start();
-		Assert.True(Host.RunUntilScene("MainMenu3D", 30f));
-	}
-
-	static bool Shown(string strPath)
-	{
-		return Host.ScreenLines().Exists(s => s == strPath || s.StartsWith(strPath + ":"));
-	}
-
-	static string Text(string strName)
-	{
-		return Host.Find(strName).GetComponent<TextMesh>().text;
-	}
-
-	static void Set(string strKey, int nValue)
-	{
-		PlayerPrefsWrapper.SetIntSecure(strKey, nValue);
-	}
-
-	static string LoadingStageName
-	{
-		get { return PlayerPrefsWrapper.GetStringSecure("LoadingStageName", string.Empty); }
-	}
-
 	static float CameraX
 	{
 		get { return Camera.main.transform.position.x; }

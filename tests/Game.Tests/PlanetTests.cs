@@ -32,31 +32,6 @@ public class PlanetTests : GameTest, IDisposable
 		Host.Wait(1f);
 	}
 
-	static bool Shown(string strPath)
-	{
-		return Host.ScreenLines().Exists(s => s.EndsWith(strPath) || s.Contains(strPath + ":"));
-	}
-
-	static string Text(string strName)
-	{
-		return Host.Find(strName).GetComponent<TextMesh>().text;
-	}
-
-	static void Set(string strKey, int nValue)
-	{
-		PlayerPrefsWrapper.SetIntSecure(strKey, nValue);
-	}
-
-	static int Get(string strKey)
-	{
-		return PlayerPrefsWrapper.GetIntSecure(strKey, -1);
-	}
-
-	static string LoadingStageName
-	{
-		get { return PlayerPrefsWrapper.GetStringSecure("LoadingStageName", string.Empty); }
-	}
-
 	/// <summary>
 	/// Past the intro: the saves of a player who has finished the tutorial.
 	/// </summary>

@@ -77,11 +77,6 @@ public class PowerUpTests : GameTest, IDisposable
 		return coMonster;
 	}
 
-	static bool Shown(string strName)
-	{
-		return Host.ScreenLines().Exists(s => s == strName || s.EndsWith("/" + strName));
-	}
-
 	static GUIButtonPowerUp Button
 	{
 		get { return PowerUpManager.singleton._Button; }

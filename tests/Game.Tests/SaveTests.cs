@@ -9,9 +9,10 @@ using Xunit;
 public class SaveTests : GameTest
 {
 	/// <summary>
-	/// A start of the app: the title scene's save set-up on the prefs kept in the data folder.
+	/// A start of the app: the title scene's save set-up on the prefs kept in the data folder (not run on to the
+	/// main menu, unlike GameTest.Launch).
 	/// </summary>
-	static void Launch()
+	static new void Launch()
 	{
 		Engine.Reset();
 		Load("TitleScreen");
@@ -29,11 +30,6 @@ public class SaveTests : GameTest
 		string strFile = Path.Combine(m_strDataDir, "old-save.json");
 		File.WriteAllText(strFile, JsonSerializer.Serialize(dKeys));
 		Environment.SetEnvironmentVariable("GAME_OLD_SAVE_FILE", strFile);
-	}
-
-	static int Get(string strKey)
-	{
-		return PlayerPrefsWrapper.GetIntSecure(strKey, -1);
 	}
 
 	[Fact]

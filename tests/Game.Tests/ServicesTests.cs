@@ -28,32 +28,13 @@ public class ServicesTests : GameTest
 	}
 
 	/// <summary>
-	/// Something drawn at this path (or ending in it).
-	/// </summary>
-	static bool Shown(string strPath)
-	{
-		return Host.ScreenLines().Exists(delegate(string s)
-		{
-			s = s.Contains(": \"") ? s.Substring(0, s.IndexOf(": \"")) : s;
-			return s == strPath || s.EndsWith("/" + strPath);
-		});
-	}
-
-	static string Text(string strName)
-	{
-		return Host.Find(strName).GetComponent<TextMesh>().text;
-	}
-
-	/// <summary>
 	/// A start of the app on the save kept in the data folder (past its first launch), run to the main menu.
 	/// </summary>
-	static void Launch()
+	static new void Launch()
 	{
 		PlayerPrefsWrapper.SetIntSecure("LaunchFirstTime", 1);
 		PlayerPrefsWrapper.SetIntSecure("InitVers1.2", 1);
-		Engine.Reset();
-		Host.Start();
-		Assert.True(Host.RunUntilScene("MainMenu3D", 30f));
+		GameTest.Launch();
 	}
 
 	/// <summary>

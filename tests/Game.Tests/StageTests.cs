@@ -15,11 +15,6 @@ public class StageTests : GameTest
 		Host.Wait(4);
 	}
 
-	static string Text(string strName)
-	{
-		return Host.Find(strName).GetComponent<TextMesh>().text;
-	}
-
 	/// <summary>
 	/// The paths of what is drawn (texts without their text).
 	/// </summary>

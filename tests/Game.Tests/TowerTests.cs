@@ -18,11 +18,6 @@ public class TowerTests : GameTest
 		Host.Wait(5);
 	}
 
-	static string Text(string strName)
-	{
-		return Host.Find(strName).GetComponent<TextMesh>().text;
-	}
-
 	static int Drawn(string strPath)
 	{
 		return Host.ScreenLines().FindAll(s => s == strPath || s.EndsWith("/" + strPath) || s.StartsWith(strPath + ": ") || s.Contains("/" + strPath + ": ")).Count;
