@@ -8,7 +8,7 @@ public static partial class Scenes
 	/// The tutorial stage, loaded additively after the GUI panel. The map lies on the ground (y = 0), x
 	/// to the right and z up the screen, seen from above by the main camera, which zooms out over it
 	/// at the start. Monsters come in at the bottom left, walk to the gems pool at the top and leave
-	/// at the bottom right; two short waves.
+	/// at the bottom right; two short waves, the second ending with a boss.
 	/// </summary>
 	[Scene("Stage1.0")]
 	public static void Stage1_0()
@@ -63,6 +63,25 @@ public static partial class Scenes
 		coMonster._FxDie = FxManager.EFxId.MONSTER_RED_DIE;
 		GameObject goCoin = MakePickup("Coin", goPrefabs, Vector3.zero, "Coin");
 		goCoin.AddComponent<Coin>();
+		// The boss: slower and tougher, it throws out one coin that flies off the path like a gem.
+		GameObject goBossCoin = MakePickup("BossCoin", goPrefabs, Vector3.zero, "Coin");
+		goBossCoin.AddComponent<Coin>();
+		GemLikeCoin coBossCoin = goBossCoin.AddComponent<GemLikeCoin>();
+		coBossCoin.FlyTime = 0.5f;
+		coBossCoin._MaxFlyTime = 0.8f;
+		coBossCoin.FlyAmplitude = 0.5f;
+		coBossCoin.MinThrowDist = 0.4f;
+		coBossCoin.MaxThrowDist = 0.6f;
+		GameObject goBoss = Make("MonsterBoss", goPrefabs, Vector3.zero);
+		goBoss.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+		MonsterBoss coBoss = goBoss.AddComponent<MonsterBoss>();
+		coBoss._Speed = 1.0f;
+		coBoss._Health = 300.0f;
+		coBoss._Money = 50.0f;
+		coBoss._MaxGems = 3;
+		coBoss._FxDie = FxManager.EFxId.MONSTER_RED_DIE;
+		coBoss._BossCoin = goBossCoin;
+		coBoss._CoinMoney = 500.0f;
 		GameObject goFx = Make("Fx", goPrefabs, Vector3.zero);
 		goFx.AddComponent<ParticleEmitter>();
 		goFx.AddComponent<ParticleAnimator>();
@@ -71,6 +90,10 @@ public static partial class Scenes
 		goWaves.AddComponent<WaveManager>();
 		MakeWave("Wave1", goWaves, goMonster, 3, 5.0f, MenuHelp.EUnlockHelp.MONSTER_RED_NORMAL);
 		MakeWave("Wave2", goWaves, goMonster, 4, 8.0f, MenuHelp.EUnlockHelp.HELP_UNLOCK_NOTHING);
+		// The second wave ends with the boss.
+		Wave coWave2 = goWaves.transform.FindChild("Wave2").GetComponent<Wave>();
+		coWave2._Monsters = new GameObject[] { goMonster, goBoss };
+		coWave2._NumMonsters = new int[] { 3, 1 };
 
 		Make("MonsterManager", goLevel, Vector3.zero).AddComponent<MonsterManager>();
 		Make("LogicManager", goLevel, Vector3.zero).AddComponent<LogicManager>();

@@ -358,4 +358,56 @@ public class StageTests : GameTest
 		Assert.Equal(0, Count("Coin(Clone)"));
 		Assert.Equal("105", Text("TextMoney"));
 	}
+
+	/// <summary>
+	/// Starts both waves at once and runs until the boss, the second wave's last monster, is out.
+	/// </summary>
+	static MonsterBoss StartBoss()
+	{
+		StartStage();
+		Host.Tap("GUIButtonPlay");
+		Host.Wait(1.5f);
+		Host.Tap("GUIButtonPlay");
+		Host.Wait(4.6f);
+		MonsterBoss coBoss = UnityEngine.Object.FindObjectOfType(typeof(MonsterBoss)) as MonsterBoss;
+		Assert.NotNull(coBoss);
+		return coBoss;
+	}
+
+	[Fact]
+	public void AKilledBossThrowsOutACoinThatFliesOffThePathAndIsTapped()
+	{
+		MonsterBoss coBoss = StartBoss();
+		Vector3 vDeath = coBoss.transform.position;
+		int nMoney = int.Parse(Text("TextMoney"));
+		coBoss.Hit(1000f);
+		Assert.Equal(nMoney + 50, int.Parse(Text("TextMoney")));
+		// Not taken while it flies.
+		Host.Tap("BossCoin(Clone)");
+		Assert.Equal(nMoney + 50, int.Parse(Text("TextMoney")));
+		Host.Wait(1.5f);
+		Assert.True(Drawn("Coins/BossCoin(Clone)"));
+		Vector3 vCoin = Host.Find("BossCoin(Clone)").transform.position;
+		vCoin.y = vDeath.y = 0;
+		Assert.InRange(Vector3.Distance(vDeath, vCoin), 0.3f, 0.7f);
+
+		Host.Tap("BossCoin(Clone)");
+		Assert.Equal(nMoney + 550, int.Parse(Text("TextMoney")));
+		Host.Wait(1f);
+		Assert.False(Drawn("BossCoin(Clone)"));
+	}
+
+	[Fact]
+	public void ABossStartingToDieDropsFastForwardSoItsCoinCanBeTapped()
+	{
+		MonsterBoss coBoss = StartBoss();
+		FastGUITextureC coIcon = Host.Find("GUIButtonFastForward").GetComponent<FastGUITextureC>();
+		Vector2 vIconNormal = coIcon.UvStart;
+		Host.Tap("GUIButtonFastForward");
+		Assert.Equal(2, LogicManager.speedUp);
+		coBoss.Hit(1000f);
+		Host.Step();
+		Assert.Equal(1, LogicManager.speedUp);
+		Assert.Equal(vIconNormal, coIcon.UvStart);
+	}
 }
