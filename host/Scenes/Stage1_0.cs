@@ -63,7 +63,7 @@ public static partial class Scenes
 		coMonster._FxDie = FxManager.EFxId.MONSTER_RED_DIE;
 		GameObject goCoin = MakePickup("Coin", goPrefabs, Vector3.zero, "Coin");
 		goCoin.AddComponent<Coin>();
-		// The boss: slower and tougher, it throws out one coin that flies off the path like a gem.
+		// The boss: tougher, it throws out one coin that flies off the path like a gem.
 		GameObject goBossCoin = MakePickup("BossCoin", goPrefabs, Vector3.zero, "Coin");
 		goBossCoin.AddComponent<Coin>();
 		GemLikeCoin coBossCoin = goBossCoin.AddComponent<GemLikeCoin>();

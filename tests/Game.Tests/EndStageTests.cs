@@ -5,18 +5,14 @@ using Xunit;
 
 public class EndStageTests : GameTest, IDisposable
 {
-	readonly List<string> m_vLog = new List<string>();
-
 	public EndStageTests()
 	{
-		Engine.LogHook = m_vLog.Add;
 		// A stage past the tutorial, laid out as the tutorial's.
 		Engine.Scenes["Stage1.2"] = Engine.Scenes["Stage1.0"];
 	}
 
 	void IDisposable.Dispose()
 	{
-		Engine.LogHook = null;
 		GUI.pressedButton = null;
 		Dispose();
 	}

@@ -11,6 +11,10 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
 	protected readonly string m_strDataDir;
+	/// <summary>
+	/// Every line the game logs during the test.
+	/// </summary>
+	protected readonly System.Collections.Generic.List<string> m_vLog = new System.Collections.Generic.List<string>();
 
 	protected GameTest()
 	{
@@ -24,10 +28,12 @@ public abstract class GameTest : IDisposable
 		PlayerPrefs.DeleteAll();
 		Engine.Scenes.Clear();
 		Scenes.Register();
+		Engine.LogHook = m_vLog.Add;
 	}
 
 	public void Dispose()
 	{
+		Engine.LogHook = null;
 		Engine.Reset();
 		try { Directory.Delete(m_strDataDir, true); } catch (IOException) { }
 	}

@@ -4,21 +4,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class MenuTests : GameTest, IDisposable
+public class MenuTests : GameTest
 {
-	readonly List<string> m_vLog = new List<string>();
-
-	public MenuTests()
-	{
-		Engine.LogHook = m_vLog.Add;
-	}
-
-	void IDisposable.Dispose()
-	{
-		Engine.LogHook = null;
-		Dispose();
-	}
-
 	static float CameraX
 	{
 		get { return Camera.main.transform.position.x; }

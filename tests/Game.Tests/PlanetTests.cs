@@ -3,22 +3,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class PlanetTests : GameTest, IDisposable
+public class PlanetTests : GameTest
 {
-	readonly List<string> m_vLog = new List<string>();
-
 	public PlanetTests()
 	{
-		Engine.LogHook = m_vLog.Add;
 		// The title scene's system objects and a first launch's save: Stage1.0 open, every other stage hidden.
 		Load("TitleScreen");
 		Host.Step();
-	}
-
-	void IDisposable.Dispose()
-	{
-		Engine.LogHook = null;
-		Dispose();
 	}
 
 	/// <summary>

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class PowerUpTests : GameTest, IDisposable
+public class PowerUpTests : GameTest
 {
 	/// <summary>
 	/// A pickup of the slow cloud, made as the game's three pickups are; the game's code has none.
@@ -15,19 +15,6 @@ public class PowerUpTests : GameTest, IDisposable
 			base.Start();
 			m_ePowerUpType = EPowerUp.SLOW_CLOUD;
 		}
-	}
-
-	readonly List<string> m_vLog = new List<string>();
-
-	public PowerUpTests()
-	{
-		Engine.LogHook = m_vLog.Add;
-	}
-
-	void IDisposable.Dispose()
-	{
-		Engine.LogHook = null;
-		Dispose();
 	}
 
 	/// <summary>
