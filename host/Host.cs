@@ -81,9 +81,14 @@ public static class Host
 					Wait(Num(tWords[1]));
 					break;
 				case "gui":
-					// The label of an on-screen GUI button or toggle (the debug console's), pressed in the next frame.
+					// The label of an on-screen GUI button or toggle (the debug console's), pressed in the next frame only.
 					GUI.pressedButton = strLine.Substring(strLine.IndexOf("gui") + 3).Trim();
 					Step();
+					if (GUI.pressedButton != null)
+					{
+						System.Console.Out.WriteLine("[host] no GUI button or toggle labelled " + GUI.pressedButton);
+						GUI.pressedButton = null;
+					}
 					break;
 				case "screen":
 					PrintScreen();

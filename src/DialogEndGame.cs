@@ -543,6 +543,7 @@ public class DialogEndGame : TDialog
 					_FxWon.SetActive(false);
 					_NewHiScore.SetVisible(false);
 					_BackgroundLost.SetActive(false);
+					_FailIcon.SetActive(false);
 					_SfxWinBackground.FadeIn();
 					if (IsTutorial)
 					{

@@ -101,7 +101,8 @@ public class GameInput : MonoBehaviour
 		{
 			if (GetDialogManager())
 				m_CODialogManager.EvKeyBackPressed();
-			if (EventBtnBackPressed != null)
+			// A stage's confirmation takes Back as its NO alone.
+			if (EventBtnBackPressed != null && !(GUICamera.instance && GUICamera.instance.IsDialogConfirmVisible()))
 				EventBtnBackPressed();
 		}
 	}

@@ -3,8 +3,9 @@ using UnityEngine;
 public static partial class Scenes
 {
 	/// <summary>
-	/// The stage's power-up pickups with their storm cloud and tornado, under the stage's root object (the one
-	/// holding Level); the first monsters of the waves carry them. Called by the Stage1.0 layout.
+	/// The stage's power-up pickups with their storm cloud and tornado (the slow cloud is the GUI panel's), under
+	/// the stage's root object (the one holding Level); the first monsters of the waves carry them. Called by the
+	/// stage layout.
 	/// </summary>
 	public static void LayPowerUps(GameObject goLevel)
 	{
@@ -32,10 +33,11 @@ public static partial class Scenes
 		coTornadoPickup._PowerUpData = new PowerUpTornado.PowerUpDataTornado();
 		coTornadoPickup._PowerUpData._Tornado = goTornado;
 		PowerUpUpgradeAllTowers coUpgradePickup = MakePowerUpPickup<PowerUpUpgradeAllTowers>("PowerUpUpgradeAllTowers", goPrefabs, 14);
+		PowerUpSlowCloud coSlowPickup = MakePowerUpPickup<PowerUpSlowCloud>("PowerUpSlowCloud", goPrefabs, 11);
 
 		Wave[] tWaves = goLevel.GetComponentsInChildren<Wave>(true);
 		tWaves[0]._PowerUps = new GameObject[] { coStormPickup.gameObject, coTornadoPickup.gameObject };
-		tWaves[tWaves.Length - 1]._PowerUps = new GameObject[] { coUpgradePickup.gameObject };
+		tWaves[tWaves.Length - 1]._PowerUps = new GameObject[] { coUpgradePickup.gameObject, coSlowPickup.gameObject };
 	}
 
 	/// <summary>

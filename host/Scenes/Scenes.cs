@@ -32,6 +32,7 @@ public static partial class Scenes
 				Engine.Scenes[scene.Name] = (Action)Delegate.CreateDelegate(typeof(Action), method);
 			}
 		}
+		RegisterStages();
 	}
 
 	/// <summary>

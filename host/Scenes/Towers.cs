@@ -12,7 +12,7 @@ public static partial class Scenes
 
 	/// <summary>
 	/// The stage's towers: tower prefabs, tower places and their manager, the tower manager and the brain tower,
-	/// under the stage's root object (the one holding Level). Called by the Stage1.0 layout.
+	/// under the stage's root object (the one holding Level). Called by the stage layout.
 	/// </summary>
 	public static void LayTowers(GameObject goLevel)
 	{

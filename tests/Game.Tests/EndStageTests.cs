@@ -5,12 +5,6 @@ using Xunit;
 
 public class EndStageTests : GameTest, IDisposable
 {
-	public EndStageTests()
-	{
-		// A stage past the tutorial, laid out as the tutorial's.
-		Engine.Scenes["Stage1.2"] = Engine.Scenes["Stage1.0"];
-	}
-
 	void IDisposable.Dispose()
 	{
 		GUI.pressedButton = null;
@@ -173,6 +167,23 @@ public class EndStageTests : GameTest, IDisposable
 			Assert.Equal("2", Text("TextWavesNum"));
 			Assert.Equal(1, WaveManager.instance.NumActivated);
 		}
+		// Easy mode: the first wave brings three monsters of its five, not four.
+		Host.Tap("GUIButtonPlay");
+		Host.Wait(6f);
+		Assert.Equal(3, PowerUpTests.Monsters().Count);
+	}
+
+	[Fact]
+	public void AWinAfterALossShowsNoFailIcon()
+	{
+		PowerUpTests.StartStage("Stage1.2");
+		Lose();
+		Assert.True(Shown("DialogEndGame/FailIcon"));
+		Host.Tap("ButtonReset");
+		Win(0);
+		Host.Wait(1f);
+		Assert.True(Shown("DialogEndGame/BackgroundWon"));
+		Assert.False(Shown("DialogEndGame/FailIcon"));
 	}
 
 	[Fact]
@@ -197,9 +208,12 @@ public class EndStageTests : GameTest, IDisposable
 	public void TheConsolesBotPlaysTheStageByItself()
 	{
 		PowerUpTests.StartStage("Stage1.2");
+		// With the console hidden the press lands nowhere and is not kept for later.
+		Host.Execute("gui Disable Bot");
+		Assert.Null(GUI.pressedButton);
 		Host.Tap("GUIButtonPause");
 		Assert.True(Console.Visible);
-		GUI.pressedButton = "Disable Bot";
+		Host.Execute("gui Disable Bot");
 		Host.Wait(0.5f);
 		Host.Tap("ButtonResume");
 		Host.Wait(1f);

@@ -6,18 +6,6 @@ using Xunit;
 public class PowerUpTests : GameTest
 {
 	/// <summary>
-	/// A pickup of the slow cloud, made as the game's three pickups are; the game's code has none.
-	/// </summary>
-	class PowerUpSlowCloud : PowerUpStage
-	{
-		public override void Start()
-		{
-			base.Start();
-			m_ePowerUpType = EPowerUp.SLOW_CLOUD;
-		}
-	}
-
-	/// <summary>
 	/// The title scene's system objects and a first launch's save (with the saved values given), then the stage
 	/// through the loading screen, to the end of its intro zoom.
 	/// </summary>
@@ -236,14 +224,13 @@ public class PowerUpTests : GameTest
 	public void TheSlowCloudSlowsTheMonstersInIt()
 	{
 		StartStage("Stage1.0");
-		Engine.Layout(() =>
-		{
-			GameObject goPrefabs = Scenes.Make("TestPrefabs", null, Vector3.zero);
-			goPrefabs.SetActive(false);
-			PowerUpSlowCloud coPickup = Scenes.MakePowerUpPickup<PowerUpSlowCloud>("PowerUpSlowCloud", goPrefabs, 11);
-			WaveManager.instance.GetComponentsInChildren<Wave>()[0]._PowerUps = new GameObject[] { coPickup.gameObject };
-		});
 		Host.Tap("GUIButtonPlay");
+		KillNextMonster();
+		KillNextMonster();
+		// The next wave's second monster carries it.
+		Host.Wait(1f);
+		Host.Tap("GUIButtonPlay");
+		KillNextMonster();
 		KillNextMonster();
 		TakePowerUp("PowerUpSlowCloud(Clone)");
 		Assert.Equal(new Vector2(0.8125f, 0.5f), Button._COFastGUI.UvStart);

@@ -228,7 +228,6 @@ public class ServicesTests : GameTest
 		Serve("Stage0.1");
 		Serve("Stage0.2");
 		Launch();
-		Engine.Scenes["Stage0.1"] = Engine.Scenes["Stage1.0"];
 		ToThePlanet("Stage1.1", "Stage0.1");
 		Host.Tap("Stage0.1");
 		Host.Wait(1f);
@@ -335,11 +334,10 @@ public class ServicesTests : GameTest
 	}
 
 	/// <summary>
-	/// From the main menu through the planet into Stage1.1 (laid out as the tutorial's), to the end of its intro.
+	/// From the main menu through the planet into Stage1.1, to the end of its intro.
 	/// </summary>
 	static void StartStage()
 	{
-		Engine.Scenes["Stage1.1"] = Engine.Scenes["Stage1.0"];
 		ToThePlanet("Stage1.1");
 		Host.Tap("Stage1.1");
 		Host.Wait(1f);

@@ -227,6 +227,21 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
+	public void BackOnTheRestartConfirmationAnswersItAlone()
+	{
+		StartStage();
+		Host.Tap("GUIButtonPause");
+		Host.Wait(0.5f);
+		Host.Tap("ButtonRestart");
+		Host.Wait(0.5f);
+		Host.Key(KeyCode.Escape);
+		Host.Wait(0.5f);
+		Assert.False(Drawn("TextRestart"));
+		Assert.Equal(Level.EGameState.PAUSE, Level.instance.StageState);
+		Assert.True(Drawn("ButtonResume"));
+	}
+
+	[Fact]
 	public void PauseMenuQuitsToThePlanetAfterConfirming()
 	{
 		StartStage();

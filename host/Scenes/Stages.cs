@@ -5,13 +5,27 @@ using UnityEngine;
 public static partial class Scenes
 {
 	/// <summary>
-	/// The tutorial stage, loaded additively after the GUI panel. The map lies on the ground (y = 0), x
+	/// Every stage that StagesNames names (the planet's, the bonus and tower stages, the downloadable ones), each
+	/// laid out on the one stand-in map by Stage; their art and level design are not rebuilt.
+	/// </summary>
+	static void RegisterStages()
+	{
+		Dictionary<int, string>.Enumerator itStages = StagesNames.GetStageFileNamesEnumerator();
+		while (itStages.MoveNext())
+		{
+			string strStage = itStages.Current.Value;
+			Engine.Scenes[strStage] = delegate { Stage(strStage); };
+		}
+	}
+
+	/// <summary>
+	/// A stage, loaded additively after the GUI panel. The map lies on the ground (y = 0), x
 	/// to the right and z up the screen, seen from above by the main camera, which zooms out over it
 	/// at the start. Monsters come in at the bottom left, walk to the gems pool at the top and leave
-	/// at the bottom right; two short waves, the second ending with a boss.
+	/// at the bottom right; two waves, the second ending with a boss. The tutorial (Stage1.0) has short
+	/// waves; the others' are large enough that the finished-games and easy-mode shares change their counts.
 	/// </summary>
-	[Scene("Stage1.0")]
-	public static void Stage1_0()
+	public static void Stage(string strStage)
 	{
 		GameObject goCamera = new GameObject("Main Camera");
 		goCamera.tag = "MainCamera";
@@ -28,7 +42,7 @@ public static partial class Scenes
 		coEnter._MoveTo = new Vector3(0, 10, 0);
 		coEnter._StartFov = 1.5f;
 
-		GameObject goLevel = new GameObject("Stage1.0");
+		GameObject goLevel = new GameObject(strStage);
 		Level coLevel = goLevel.AddComponent<Level>();
 		Texture2D texMap = new Texture2D(512, 1024);
 		Material matMap = new Material((Shader)null);
@@ -88,12 +102,13 @@ public static partial class Scenes
 
 		GameObject goWaves = Make("WaveManager", goLevel, Vector3.zero);
 		goWaves.AddComponent<WaveManager>();
-		MakeWave("Wave1", goWaves, goMonster, 3, 5.0f, MenuHelp.EUnlockHelp.MONSTER_RED_NORMAL);
-		MakeWave("Wave2", goWaves, goMonster, 4, 8.0f, MenuHelp.EUnlockHelp.HELP_UNLOCK_NOTHING);
+		int nMonsters = strStage == "Stage1.0" ? 3 : 5;
+		MakeWave("Wave1", goWaves, goMonster, nMonsters, 5.0f, MenuHelp.EUnlockHelp.MONSTER_RED_NORMAL);
+		MakeWave("Wave2", goWaves, goMonster, nMonsters, 8.0f, MenuHelp.EUnlockHelp.HELP_UNLOCK_NOTHING);
 		// The second wave ends with the boss.
 		Wave coWave2 = goWaves.transform.FindChild("Wave2").GetComponent<Wave>();
 		coWave2._Monsters = new GameObject[] { goMonster, goBoss };
-		coWave2._NumMonsters = new int[] { 3, 1 };
+		coWave2._NumMonsters = new int[] { nMonsters, 1 };
 
 		Make("MonsterManager", goLevel, Vector3.zero).AddComponent<MonsterManager>();
 		Make("LogicManager", goLevel, Vector3.zero).AddComponent<LogicManager>();
