@@ -176,7 +176,12 @@ public class IDCloudManager : TSingleton<IDCloudManager>
 		int nValue = 0;
 		float fValue = 0.0f;
 		
-		// Indexing throws KeyNotFoundException for a cloud key that m_vKeys does not list.
+		// A cloud key that m_vKeys does not list is skipped.
+		if ( !m_vKeys.ContainsKey( strKey ) )
+		{
+			return;
+		}
+		
 		switch( m_vKeys[ strKey ] )
 		{
 		case EKeyType.INT:
@@ -221,6 +226,11 @@ public class IDCloudManager : TSingleton<IDCloudManager>
 	{
 		int nValue = 0;
 		float fValue = 0.0f;
+
+		if ( !m_vKeys.ContainsKey( strKey ) )
+		{
+			return;
+		}
 
 		switch( m_vKeys[ strKey ] )
 		{

@@ -231,7 +231,13 @@ public class IDGameCenterWrapperAndroid : IDGameCenterWrapper
 	{
 		if(IsLoggedIn)
 		{
-			GetUserAvatar(PlayerIdentifier);
+			// The local player's image URI comes with its own entry on the friends' boards; the file
+			// arrives in EvProfilePhotoLoaded.
+			GCFriend friend=GetFriend(PlayerIdentifier);
+			if(friend!=null)
+			{
+				PlayGameServices.loadProfileImageForUri(friend._AvatarPath);
+			}
 		}
 	}
 
@@ -254,15 +260,18 @@ public class IDGameCenterWrapperAndroid : IDGameCenterWrapper
 			m_bPlayerAuthentificated=false;
 			PlayGameServices.signOut();
 
-			// The completion event is fired here directly, and may fire again from the sign-out
-			// callback.
+			// The completion event is fired here directly; the sign-out callback then finds the
+			// player no longer authenticated and does not fire it again.
 			FireEventLogOutCompleted();
         }
 	}
 
 	private void EvLogOutSuccess()
 	{
-		FireEventLogOutCompleted();
+		if(m_bPlayerAuthentificated)
+		{
+			FireEventLogOutCompleted();
+		}
 	}
 
 	/// <summary>
@@ -398,8 +407,9 @@ public class IDGameCenterWrapperAndroid : IDGameCenterWrapper
 							}
 						}
 					}
-					// Avatar loading applies only to the request that asked for it.
+					// The IDs and avatar loading apply only to the request that asked for them.
 					m_bRetrieveAvatars=false;
+					m_vRetrieveFriendsData.Clear();
 
 					FireEventRetrieveUsersDataSuccess(friends);
 				}
@@ -434,6 +444,7 @@ public class IDGameCenterWrapperAndroid : IDGameCenterWrapper
 						}
 					}
 					m_bRetrieveAvatars=false;
+					m_vRetrieveFriendsData.Clear();
 					
 					FireEventRetrieveUsersDataSuccess(friends);
 				}

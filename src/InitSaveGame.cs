@@ -297,8 +297,9 @@ public class InitSaveGame : MonoBehaviour {
          }
 
         // This wipes every key, including LaunchFirstTime and the version flags, not only the
-        // secure ones.
+        // secure ones; LaunchFirstTime is written back so the next start keeps this save.
         PlayerPrefs.DeleteAll();
+        PlayerPrefsWrapper.SetIntSecure("LaunchFirstTime", 1);
 
         itStages2 = StagesNames.GetStageFileNamesEnumerator();
         while (itStages2.MoveNext())

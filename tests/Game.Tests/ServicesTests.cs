@@ -151,6 +151,25 @@ public class ServicesTests : GameTest
 	}
 
 	[Fact]
+	public void ACloudKeyTheGameDoesNotSyncIsPassedOverAndTheRestMerged()
+	{
+		// Equal finished games: merged key by key.
+		SetCloud(new Dictionary<string, string> { { "NumPerfectLevels", "3" }, { "TotalGemHiScore", "90" } });
+		PlayerPrefsWrapper.SetIntSecure("TotalGemHiScore", 12);
+		LaunchSignedIn();
+		StartGame();
+		Assert.Equal(90, PlayerPrefsWrapper.GetIntSecure("TotalGemHiScore"));
+		Assert.Equal("90", Cloud()["TotalGemHiScore"]);
+
+		// More finished games in the cloud: its values are taken.
+		SetCloud(new Dictionary<string, string> { { "NumFinishedGame", "1" }, { "NumPerfectLevels", "3" }, { "TotalGemHiScore", "50" } });
+		LaunchSignedIn();
+		StartGame();
+		Assert.Equal(1, PlayerPrefsWrapper.GetIntSecure("NumFinishedGame"));
+		Assert.Equal(50, PlayerPrefsWrapper.GetIntSecure("TotalGemHiScore"));
+	}
+
+	[Fact]
 	public void OfflineSignInFailsAndTheCloudIsLeftAlone()
 	{
 		SetCloud(new Dictionary<string, string> { { "TotalGemHiScore", "90" } });
