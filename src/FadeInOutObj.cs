@@ -20,8 +20,8 @@ public class FadeInOutObj : MonoBehaviour
     {
         get
         {
-            // Returns true only while hidden, despite the property name.
-            return m_eObjState == EObjState.HIDE ? true : false;
+            // True while shown or fading; false only once hidden.
+            return m_eObjState == EObjState.HIDE ? false : true;
         }
 
         set
@@ -48,6 +48,7 @@ public class FadeInOutObj : MonoBehaviour
                 if (m_eObjState == EObjState.ACTIVE || m_eObjState == EObjState.FADE_IN)
                 {
                     m_eObjState = EObjState.FADE_OUT;
+                    enabled     = true;
                 }
             }
 
@@ -103,14 +104,13 @@ public class FadeInOutObj : MonoBehaviour
 		    m_fTimer		= 0.0f;
 		    m_eObjState		= EObjState.HIDE;
 
+			// The end message is sent before the fade-out action, while the object is still active.
+			gameObject.SendMessage("EvFadeOutEnd", SendMessageOptions.DontRequireReceiver);
 		    switch (_FadeOutAction)
 		    {
 		    case EFadeOutAction.ACTIVE_FALSE:	gameObject.SetActive(false);	break;
 		    case EFadeOutAction.ENABLED_FALSE:	enabled   = false;				break;
 		    }
-			// The end message is sent after the fade-out action, so with ACTIVE_FALSE it goes to
-			// an inactive object.
-			gameObject.SendMessage("EvFadeOutEnd", SendMessageOptions.DontRequireReceiver);
 	    }
 		
 		m_COCOlor.a = m_fBaseBlend * (m_fTimer / _FadeInOutTime);

@@ -21,8 +21,8 @@ public class FadeInOutTowerIcon : MonoBehaviour
     {
         get
         {
-            // Returns true only while hidden, despite the property name.
-            return m_eObjState == EObjState.HIDE ? true : false;
+            // True while shown or fading; false only once hidden.
+            return m_eObjState == EObjState.HIDE ? false : true;
         }
 
         set
@@ -52,6 +52,7 @@ public class FadeInOutTowerIcon : MonoBehaviour
                 if (m_eObjState == EObjState.ACTIVE || m_eObjState == EObjState.FADE_IN)
                 {
                     m_eObjState = EObjState.FADE_OUT;
+                    enabled     = true;
                 }
             }
         }
@@ -106,13 +107,13 @@ public class FadeInOutTowerIcon : MonoBehaviour
 		    m_fTimer		= 0.0f;
 		    m_eObjState		= EObjState.HIDE;
 
+			// The end message is sent before the fade-out action, while the object is still active.
+			gameObject.SendMessage("EvFadeOutEnd", SendMessageOptions.DontRequireReceiver);
 		    switch (_FadeOutAction)
 		    {
 		    case EFadeOutAction.ACTIVE_FALSE:	gameObject.SetActive(false);	break;
 		    case EFadeOutAction.ENABLED_FALSE:	enabled   = false;				break;
 		    }
-			// Sent after the fade-out action, so with ACTIVE_FALSE it goes to an inactive object.
-			gameObject.SendMessage("EvFadeOutEnd", SendMessageOptions.DontRequireReceiver);
 	    }
 		
 		m_COCOlor.a = m_fBaseBlend * (m_fTimer / _FadeInOutTime);

@@ -144,9 +144,9 @@ public class FadeInOutTowerRange : MonoBehaviour
     {
         if (m_eState == EState.FADE_IN)
         {
-            // With fade out counting up and alpha = 1 - timer / time, this timer keeps the alpha
-            // only when it is 0.5; other alphas jump.
-            m_fTimer        = m_Color.a * m_fTimeFadeOut;
+            // Fade out counts up with alpha = 1 - timer / time, so this timer keeps the current
+            // alpha, with no jump.
+            m_fTimer        = (1.0f - m_Color.a) * m_fTimeFadeOut;
             m_eState        = EState.FADE_OUT;
         }
         else if (m_eState == EState.ACTIVE)

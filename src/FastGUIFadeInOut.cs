@@ -51,6 +51,7 @@ public class FastGUIFadeInOut : MonoBehaviour
                 if (m_eObjState == EObjState.ACTIVE || m_eObjState == EObjState.FADE_IN)
                 {
                     m_eObjState = EObjState.FADE_OUT;
+                    enabled     = true;
                 }
             }
 
@@ -105,13 +106,13 @@ public class FastGUIFadeInOut : MonoBehaviour
 		    m_fTimer		= 0.0f;
 		    m_eObjState		= EObjState.HIDE;
 
+			// The end message is sent before the fade-out action, while the object is still active.
+			gameObject.SendMessage("EvFadeOutEnd", SendMessageOptions.DontRequireReceiver);
 		    switch (_FadeOutAction)
 		    {
 		    case EFadeOutAction.ACTIVE_FALSE:	gameObject.SetActive(false);	break;
 		    case EFadeOutAction.ENABLED_FALSE:	enabled   = false;				break;
 		    }
-			// Sent after the fade-out action; with ACTIVE_FALSE the object is already inactive.
-			gameObject.SendMessage("EvFadeOutEnd", SendMessageOptions.DontRequireReceiver);
 	    }
 		
 		m_COCOlor.a = m_fBaseBlend * (m_fTimer / _FadeInOutTime);

@@ -138,8 +138,9 @@ public class MoveObjFromTo : MonoBehaviour {
 	/// </summary>
 	public void Stop () {
 		// The state that just ended is kept so MoveBack and Resume know which way the last move
-		// went.
-		m_eLastState = m_eMovingState; 
+		// went; a second Stop keeps it.
+		if(m_eMovingState != EMovingState.STOP)
+			m_eLastState = m_eMovingState;
 		m_eMovingState = EMovingState.STOP;
 		enabled = false;
 	}
@@ -148,9 +149,9 @@ public class MoveObjFromTo : MonoBehaviour {
 	/// Resume the moving.
 	/// </summary>
 	public void Resume () {
-		// This restores the state but does not set enabled, so Update stays off until something
-		// else enables the component.
+		// Restores the state and enables the component that Stop disabled, so Update runs again.
 		m_eMovingState =  m_eLastState;
+		enabled = true;
 	}
 
 	/// <summary>

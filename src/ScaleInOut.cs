@@ -50,7 +50,7 @@ public class ScaleInOut : MonoBehaviour {
 					m_eState = EState.SCALE_IN;
 					// Switching from scale out to scale in rescales the timer between the two
 					// durations so the curve resumes near the same progress.
-					m_fTimer = m_fTimer/_ScaleInTime * _ScaleOutTime;
+					m_fTimer = m_fTimer/_ScaleOutTime * _ScaleInTime;
 				}
 			} else {
 				// Hiding from HIDE or SCALE_OUT does nothing.
@@ -58,7 +58,7 @@ public class ScaleInOut : MonoBehaviour {
 					m_eState = EState.SCALE_OUT;
 				} else if(m_eState == EState.SCALE_IN) {
 					m_eState = EState.SCALE_OUT;
-					m_fTimer = m_fTimer/_ScaleOutTime * _ScaleInTime;
+					m_fTimer = m_fTimer/_ScaleInTime * _ScaleOutTime;
 				}
 			}
 		}
@@ -138,7 +138,7 @@ public class ScaleInOut : MonoBehaviour {
 		if(m_fTimer > 0) {
 			// The out curve is sampled with the timer going down, so it is evaluated from 1
 			// towards 0.
-			m_COTransform.localScale = m_vInitScaleIn* _ScaleOutCurve.Evaluate(m_fTimer/_ScaleInTime);
+			m_COTransform.localScale = m_vInitScaleIn* _ScaleOutCurve.Evaluate(m_fTimer/_ScaleOutTime);
 		} else {
 			m_COTransform.localScale = Vector3.zero;
 			m_fTimer = 0;
@@ -166,7 +166,8 @@ public class ScaleInOut : MonoBehaviour {
 	/// Forces hidding
 	/// </summary>
 	public void HideObj () {
-		// The state is not changed here, so an ACTIVE object remains ACTIVE at zero scale.
+		// The state becomes HIDE, so a later show scales the object in again.
+		m_eState = EState.HIDE;
 		m_COTransform.localScale = Vector3.zero;
 		m_fTimer = 0;
 		switch(_ScaleOutAction) {

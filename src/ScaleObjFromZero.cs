@@ -190,11 +190,12 @@ public class ScaleObjFromZero : MonoBehaviour
 		ScaleSprite = coScaleObj.ScaleSprite;
 		BasicSpriteScale = coScaleObj.BasicSpriteScale;
 
-		// The timer and scale are cleared and the loaded flag is dropped so Init starts a new
-		// scale-up from zero.
+		// The timer and scale are cleared, the loaded flag is dropped and the component enabled
+		// again, so Init starts a new scale-up from zero.
 		m_fScale = 0;
 		m_fTimer = 0;
 		m_bWasLoad = false;
+		enabled = true;
 		Init();
 	}
 }

@@ -43,9 +43,9 @@ public class ScaleToZero : MonoBehaviour {
 		m_fTimer -= Time.deltaTime;
 
 		if(m_fTimer > 0) {
-			// The shrink per second is the full base scale, so it reaches zero in 1 second
-			// whatever _TimeScale is; the clamp below only ends it sooner.
-			m_COTransform.localScale -= m_vBaseScale * Time.deltaTime;
+			// The shrink per second is the base scale over _TimeScale, so it reaches zero in
+			// _TimeScale seconds.
+			m_COTransform.localScale -= m_vBaseScale * (Time.deltaTime / _TimeScale);
 		} else {
 			m_COTransform.localScale = Vector3.zero;
 			// With NOTHING as the end action, Update keeps running and calls DoAction again on

@@ -173,6 +173,31 @@ public class TowerTests : GameTest
 		Assert.Equal(0, Drawn("BtnTowerLaser"));
 	}
 
+	[Fact]
+	public void APlacesPopUpScalesOverItsOwnTimesAndABarIconFadesOutWhenHidden()
+	{
+		StartStage();
+		// Forced hidden, the pop-up scales in again when shown; with a longer scale out, half of it is half the size.
+		ScaleInOut coPopUp = Host.Find("TowerPlace1/PopUp").GetComponent<ScaleInOut>();
+		float fScale = coPopUp.transform.localScale.x;
+		coPopUp._ScaleOutTime = 1f;
+		coPopUp.HideObj();
+		coPopUp.Visible = true;
+		Host.Wait(0.6f);
+		Assert.Equal(fScale, coPopUp.transform.localScale.x);
+		Host.Drag("BtnTowerCannon", "TowerPlace1");
+		Host.Wait(0.5f);
+		Assert.InRange(coPopUp.transform.localScale.x, 0.3f * fScale, 0.7f * fScale);
+
+		// The bar's icon, shown at once at the start, reads visible, and fades out when hidden.
+		FadeInOutTowerIcon coIcon = Host.Find("BtnTowerCannon").GetComponent<FadeInOutTowerIcon>();
+		Assert.True(coIcon.Visible);
+		coIcon.Visible = false;
+		Host.Wait(0.5f);
+		Assert.False(coIcon.Visible);
+		Assert.False(Shown("TowerIcons/BtnTowerCannon"));
+	}
+
 	static void RestartStage()
 	{
 		Host.Tap("GUIButtonPause");
