@@ -101,6 +101,7 @@ public class CoinsManager : MonoBehaviour
 			fValue -= num*_CoinMaxValue2;
 		}
 		
+		int numMax2 = num;
 		num = 0;
 		// Example: 700 with max 100 gives six coins of 100, leaving 100 for ten coins of 10.
 		if( fValue >= 2*_CoinMaxValue )
@@ -133,8 +134,8 @@ public class CoinsManager : MonoBehaviour
 			pkCoin.SetSplineDir(splineDir);
 		}
 		
-		// The total returned leaves out the value of the largest coins.
-		return numCoins*_CoinValue + num*_CoinMaxValue;
+		// The total returned is the value of every coin made.
+		return numCoins*_CoinValue + num*_CoinMaxValue + numMax2*_CoinMaxValue2;
 	}
 	
 	public GameObject CreateCoin( Vector3 vPosition )

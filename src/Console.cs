@@ -10,10 +10,10 @@ public class Console : MonoBehaviour
 	const int windowId = 9999;
 	public GUISkin _GUISkin;
 	/// <summary>
-	/// Position and width are fractions of the screen size at construction; the height of 100 only
+	/// Position and width are fractions of the screen size, set in Awake; the height of 100 only
 	/// seeds GUILayout.Window, which grows it to fit the content.
 	/// </summary>
-	private Rect windowRect = new Rect((float)Screen.width * 0.1f,(float)Screen.height * 0.15f,(float)Screen.width * 0.5f,100);
+	private Rect windowRect;
 	public static Console instance;
 
 	//Widocznosc Mozliwosci Widocznosc GUI
@@ -84,6 +84,7 @@ public class Console : MonoBehaviour
 			Debug.LogWarning("Jest wiecej niz jedna instancja Konsoli");
 		
 		instance = this;
+		windowRect = new Rect((float)Screen.width * 0.1f,(float)Screen.height * 0.15f,(float)Screen.width * 0.5f,100);
 		// The inspector values are copied to the statics here, but LoadBotData below overwrites
 		// GodMode again from saved prefs.
 		GodMode = _GodMode;
@@ -234,38 +235,39 @@ public class Console : MonoBehaviour
 			
 			//Min
 			GUILayout.Label("Min Num Tries",new GUILayoutOption[0]);
-			// The text is parsed every GUI pass; any non-numeric character makes Convert.ToInt32
-			// throw, and an empty field keeps the old value.
+			// The text is parsed every GUI pass; a field that is not a whole number (empty, a lone
+			// minus sign, a letter) keeps the old value.
+			int nValue;
 			string strNumTries = GUILayout.TextArea(m_nMinNumTries.ToString(),new GUILayoutOption[0]);
-			if (strNumTries.Length>0)		
-				m_nMinNumTries = Convert.ToInt32(strNumTries);
+			if (int.TryParse(strNumTries, out nValue))		
+				m_nMinNumTries = nValue;
 			
 			GUILayout.Label("Max Num Tries",new GUILayoutOption[0]);
 			strNumTries = GUILayout.TextArea(m_nMaxNumTries.ToString(),new GUILayoutOption[0]);
-			if (strNumTries.Length>0)		
-				m_nMaxNumTries = Convert.ToInt32(strNumTries);
+			if (int.TryParse(strNumTries, out nValue))		
+				m_nMaxNumTries = nValue;
 			GUILayout.EndHorizontal();
 			
 			GUILayout.BeginHorizontal();
 
 			GUILayout.Label("Cofanie Liczba Prob",new GUILayoutOption[0]);
 			strNumTries = GUILayout.TextArea(m_nLiczbaProbCofanie.ToString(),new GUILayoutOption[0]);
-			if (strNumTries.Length>0)		
-				m_nLiczbaProbCofanie = Convert.ToInt32(strNumTries);
+			if (int.TryParse(strNumTries, out nValue))		
+				m_nLiczbaProbCofanie = nValue;
             
 			GUILayout.Label("Speed Up",new GUILayoutOption[0]);
 			strNumTries = GUILayout.TextArea(m_nPredkoscBota.ToString(),new GUILayoutOption[0]);
-			if (strNumTries.Length>0)		
-				m_nPredkoscBota = Convert.ToInt32(strNumTries);
+			if (int.TryParse(strNumTries, out nValue))		
+				m_nPredkoscBota = nValue;
 
 
 			GUILayout.Label("Liczba Przejsc Gry",new GUILayoutOption[0]);
 			strNumTries = GUILayout.TextArea(m_nLiczbaPrzejscGry.ToString(),new GUILayoutOption[0]);
 			// Every GUI pass rewrites the count to prefs. For example, a count of 0 gives -0.2
 			// extra monsters, 2 gives 0.2, and anything from 3 up is clamped to 0.4.
-			if (strNumTries.Length>0)	
+			if (int.TryParse(strNumTries, out nValue))	
 			{
-				m_nLiczbaPrzejscGry = Convert.ToInt32(strNumTries);
+				m_nLiczbaPrzejscGry = nValue;
 				PlayerPrefsWrapper.SetIntSecure("NumFinishedGame",m_nLiczbaPrzejscGry);
 				if (WaveManager.instance != null)
 					WaveManager.instance.ExtraMonstersInWave = -0.2f + 0.2f*Mathf.Clamp(m_nLiczbaPrzejscGry,0,3);
@@ -394,11 +396,12 @@ public class Console : MonoBehaviour
 	
 	public void LoadBotData()
 	{
-		// The label says "Disable Bot" even when the loaded flag is false, so the button text can
-		// disagree with the state.
+		// The label follows the loaded flag: "Disable Bot" while the bot is on, "Enable Bot" while off.
 		enableBot.text = "Disable Bot";
 		_EnableBot = true;
 		_EnableBot = Convert.ToBoolean(PlayerPrefsWrapper.GetIntSecure("_EnableBot",0));
+		if (!_EnableBot)
+			enableBot.text = "Enable Bot";
 		_GodMode = Convert.ToBoolean(PlayerPrefsWrapper.GetIntSecure("_GodMode",0));
 		GodMode = _GodMode;
 		_CasualMode = Convert.ToBoolean(PlayerPrefsWrapper.GetIntSecure("_CasualMode",0));

@@ -249,8 +249,8 @@ public class DialogManager : TSingleton<DialogManager>
     //==============================implementation========================
     private void SetFocusOn( TDialog coDialog )
     {
-        // Focusing a dialog moves it to the end of the open list, which keeps the list in focus
-        // order.
+        // Focusing a dialog moves it to the end of the open list (adding one that is not listed),
+        // which keeps the list in focus order.
         if( m_coFocusDialog != coDialog )
         {
             if( m_coFocusDialog )
@@ -261,7 +261,7 @@ public class DialogManager : TSingleton<DialogManager>
             if( m_coFocusDialog )
             {
                 m_coFocusDialog.EvGotFocus();
-                if( m_vOpenedDialogs[ m_vOpenedDialogs.Count - 1 ] != m_coFocusDialog )
+                if( m_vOpenedDialogs.Count == 0 || m_vOpenedDialogs[ m_vOpenedDialogs.Count - 1 ] != m_coFocusDialog )
                 {
                     m_vOpenedDialogs.Remove( m_coFocusDialog );
                     m_vOpenedDialogs.Add( m_coFocusDialog );

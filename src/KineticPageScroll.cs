@@ -56,8 +56,9 @@ public class KineticPageScroll : KineticScrollBase
 
         if ( bFingerUp )
         {
-            // On release, moves one page in the drag direction, clamped to 0..PagesCount-1.
-            CurrentPage = Mathf.Clamp( CurrentPage + ( val > 0 ? 1 : -1 ), 0, PagesCount - 1 );
+            // On release, moves to the next page edge in the drag direction from where the drag
+            // left the scroll, clamped to 0..PagesCount-1; 1.6 widths goes to page 2 forward or 1 back.
+            CurrentPage = Mathf.Clamp( Mathf.FloorToInt( CurrentScroll / PageWidth ) + ( val > 0 ? 1 : 0 ), 0, PagesCount - 1 );
         }
         else
         {

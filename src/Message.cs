@@ -72,6 +72,9 @@ public class Message : MonoBehaviour
 
     public void RemoveListener(string listenerType, GameObject objectListner)
     {
-        ((ArrayList)listeners[listenerType]).Remove(objectListner);
+        if( listeners[listenerType] != null )
+        {
+            ((ArrayList)listeners[listenerType]).Remove(objectListner);
+        }
 	}
 }

@@ -131,8 +131,7 @@ public class PlanetStageIcon : MonoBehaviour
 				coManager.AddIconJustUnlocked(psIcon);
 				psIcon.UnlockStory();
 
-				// Called on the newly opened icon, so its follow-ups become locked even if they
-				// were already further along.
+				// Called on the newly opened icon, so its hidden follow-ups become locked.
 				psIcon.UnlockStages(coManager);
 			}
 		}
@@ -161,8 +160,8 @@ public class PlanetStageIcon : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Forces every follow-up to locked regardless of its current state, unlike the two methods
-	/// above.
+	/// Locks every follow-up that is hidden or locked; one already further along (open, waiting,
+	/// completed or perfect) keeps its state.
 	/// </summary>
 	public void UnlockStages(PlanetIconManager coManager)
 	{
@@ -175,8 +174,11 @@ public class PlanetStageIcon : MonoBehaviour
 			// itself.
 			PlanetStageIcon psIcon = _UnlockStages[i].GetComponentInChildren<PlanetStageIcon>();
 
-			psIcon.SetNotAvailable();
-			coManager.AddIconJustUnlocked(psIcon);
+			if (psIcon.StageStatus == EStageStatus.STAGE_STATE_NOT_AVAILABLE || psIcon.StageStatus == EStageStatus.STAGE_STATE_HIDE)
+			{
+				psIcon.SetNotAvailable();
+				coManager.AddIconJustUnlocked(psIcon);
+			}
 			
 		}
 	}

@@ -241,9 +241,10 @@ public class PowerUpStage : MonoBehaviour
                 float fI = 1.0f - m_fFlyTimer / FlyTime;
                 m_vPosition = m_vFIStartPos + m_vFIDestPos * fI + Vector3.forward * m_fCurrFlyAmplitude * Mathf.Sin(Mathf.PI * fI);
 
-                // Starts a second, slow drift: a diagonal step of length FallDist that reuses the
-                // same timer and formula during STATE_ACTIVE.
+                // Starts a second, slow drift: a diagonal step of length FallDist, its hump no
+                // higher than the step, that reuses the same timer and formula during STATE_ACTIVE.
                 m_ePowerUpState = EPowerUpState.STATE_ACTIVE;
+                m_fCurrFlyAmplitude = m_fCurrFallDist;
 
                 m_vFIStartPos = m_vPosition;
 

@@ -37,16 +37,17 @@ public class TitileScreen : MonoBehaviour
 	string m_strURLGooglePlayFile;
 
 	/// <summary>
-	/// Field initialisers read Screen size when the object is created, so the window is placed for
-	/// the resolution at that moment.
+	/// Placed in Awake for the screen size at that moment (Screen may not be read while the object
+	/// is constructed).
 	/// </summary>
-	Rect windowRect = new Rect( Screen.width/2 - 200, Screen.height*0.05f , 400, 200);
+	Rect windowRect;
 	private const int windowId = 9999;
 	private const float WINDOW_WIDTH = 400;
 	private const float WINDOW_HEIGHT = 200;
 
     void Awake()
     {
+		windowRect = new Rect( Screen.width/2 - 200, Screen.height*0.05f , 400, 200);
     }
     
 	void OnDestroy()
@@ -73,7 +74,9 @@ public class TitileScreen : MonoBehaviour
     }
     
 
-    void OnGUI()
+    // Update, not OnGUI: OnGUI runs several times a frame, which would count each frame's time
+    // several times over.
+    void Update()
     {
 		// Escape exits the app at any stage of the splash sequence.
 		if(Input.GetKeyUp(KeyCode.Escape))

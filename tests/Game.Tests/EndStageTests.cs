@@ -209,11 +209,11 @@ public class EndStageTests : GameTest, IDisposable
 	{
 		PowerUpTests.StartStage("Stage1.2");
 		// With the console hidden the press lands nowhere and is not kept for later.
-		Host.Execute("gui Disable Bot");
+		Host.Execute("gui Enable Bot");
 		Assert.Null(GUI.pressedButton);
 		Host.Tap("GUIButtonPause");
 		Assert.True(Console.Visible);
-		Host.Execute("gui Disable Bot");
+		Host.Execute("gui Enable Bot");
 		Host.Wait(0.5f);
 		Host.Tap("ButtonResume");
 		Host.Wait(1f);

@@ -136,6 +136,19 @@ public class PlanetTests : GameTest
 	}
 
 	[Fact]
+	public void AStageOpenedLaterKeepsItsFollowUpsProgress()
+	{
+		// BonusStage_Meteor, between Stage2.2 and Stage2.3 on the map, is still hidden.
+		Played();
+		Set("Stage2.2State", (int)PlanetStageIcon.EStageStatus.STAGE_STATE_COMPLETED);
+		Set("Stage2.3State", (int)PlanetStageIcon.EStageStatus.STAGE_STATE_PERFECT);
+		Go("Planeta");
+
+		Assert.Equal((int)PlanetStageIcon.EStageStatus.STAGE_STATE_AVAILABLE, Get("BonusStage_MeteorState"));
+		Assert.Equal((int)PlanetStageIcon.EStageStatus.STAGE_STATE_PERFECT, Get("Stage2.3State"));
+	}
+
+	[Fact]
 	public void TheFirstVisitPlaysTheIntroOnce()
 	{
 		Go("Planeta");

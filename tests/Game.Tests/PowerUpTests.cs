@@ -118,6 +118,20 @@ public class PowerUpTests : GameTest
 	}
 
 	[Fact]
+	public void ALandedPickupDriftsOnlyASmallStep()
+	{
+		StartStage("Stage1.0");
+		Host.Tap("GUIButtonPlay");
+		KillNextMonster();
+		Host.Wait(1.1f);
+		Transform coPickup = Host.Find("PowerUpStormCloud(Clone)").transform;
+		Vector3 vLanded = coPickup.position;
+		// Halfway through the drift: no second hop.
+		Host.Wait(0.4f);
+		Assert.InRange(Vector3.Distance(vLanded, coPickup.position), 0f, 0.1f);
+	}
+
+	[Fact]
 	public void TheStormCloudStrikesTheMonstersUnderItAndTiltSteersIt()
 	{
 		StartStage("Stage1.0");

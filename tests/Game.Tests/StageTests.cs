@@ -170,6 +170,14 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
+	public void CoinsMadeForAValueAreWorthAllOfIt()
+	{
+		StartStage();
+		// One coin of 500, six of 100 and ten of 10.
+		Assert.Equal(1200f, CoinsManager.instance.CreateCoins(Vector3.zero, Vector3.forward, 1200f));
+	}
+
+	[Fact]
 	public void PauseButtonAndBackPauseAndResume()
 	{
 		StartStage();
