@@ -85,6 +85,7 @@ public class DialogDownload : TDialog
 					if(m_bAllDownloaded == false)
 					{
 						m_bIsDownloading = true;
+						m_bError = false;
                         _BtnYes.enabled = false;
                         
 						_StartTextMesh.gameObject.SetActive(false);
@@ -207,8 +208,7 @@ public class DialogDownload : TDialog
 
     private void EvSceneFailLoad(string strError)
     {
-        // m_bError is never cleared here, so progress text stays frozen on the error message for
-        // the rest of this object's life.
+        // m_bError keeps the progress text on the error message until YES starts the next download.
         m_bError = true;
 
         if( Application.internetReachability == NetworkReachability.NotReachable )

@@ -667,11 +667,11 @@ public class DialogEndGame : TDialog
 		{
 			if (GameStatus.instance.CurrentLife > 0)
 			{
-				// Restarting after a win turns easy mode off with the opposite-signed call of a
-				// smaller size. A win without easy mode resets the offer threshold.
+				// Restarting after a win turns easy mode off and gives the waves back the share
+				// WaveManager starts the stage with. A win without easy mode resets the offer threshold.
 				if (GameStatus.instance.EasyModeEnabled)
 				{
-					WaveManager.instance.EnableEasyMode(-0.2f);
+					WaveManager.instance.EnableEasyMode(-0.2f + 0.2f * Mathf.Clamp(PlayerPrefsWrapper.GetIntSecure("NumFinishedGame", 0), 0, 3));
 					GameStatus.instance.EasyModeEnabled = false;
 				}
 				else

@@ -253,8 +253,8 @@ public class DialogJellypedia : TDialog
         {
             if (_Icons[i]._Page)
             {
-                // Each refresh adds the page handler again, so after repeated cloud events
-                // EvPageEndHiding runs several times per hide.
+                // Removed first, so repeated cloud events leave one handler per page.
+                _Icons[i]._Page._EvHidingEnd -= EvPageEndHiding;
                 _Icons[i]._Page._EvHidingEnd += EvPageEndHiding;
             }
             if (_Icons[i]._IsActive)

@@ -127,7 +127,7 @@ public class GuiButtonBrainTower : MonoBehaviour
 	private void EventEndHiding() {
 		// Puts back the full centred icon after a research-progress display, so the next time it
 		// appears it looks like a normal tower icon.
-		if (FastGUITextureC.eZaczepienie.LewyDolny!=m_COFastGUI.Zaczepienie || m_COFastGUI.UvStart != m_vStartUV) {
+		if (FastGUITextureC.eZaczepienie.LewyDolny==m_COFastGUI.Zaczepienie || m_COFastGUI.UvStart != m_vStartUV) {
             m_COFastGUI.Zaczepienie = FastGUITextureC.eZaczepienie.Center;
             m_COFastGUI.UvStart = m_vStartUV;
             m_COFastGUI.UvEnd = m_vEndUV;

@@ -31,15 +31,15 @@ public class GuiButtonSell : MonoBehaviour
     bool  m_bLocked = false;
     public bool Locked
     {
-        // Unlocking also hides the button and price; locking leaves the current visibility as it
-        // is.
+        // Locking also hides the button and price, so EvClick takes no press; unlocking leaves
+        // them hidden until the next onClickTower shows them.
         set 
         { 
             m_bLocked = value;
-            if (false == value)
+            if (true == value)
             {
-                m_COMeshObj.enabled = value;
-                m_COMeshSellPrice.enabled = value;
+                m_COMeshObj.enabled = false;
+                m_COMeshSellPrice.enabled = false;
             }
         }
         get { return m_bLocked; }

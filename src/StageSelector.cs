@@ -489,7 +489,7 @@ public class StageSelector : MonoBehaviour
 	public void EvAnimStartGameEnableSpaceShip()
 	{
 		_SpaceShipKiwi.SetActive( true );
-		_SfxChalwaKiwi.PlayDelayed( 24100f );
+		_SfxChalwaKiwi.PlayDelayed( 24100f / 44100f );
 		_SfxPlanetHello.Play();
 		StartCoroutine( PlayAnimWithDelay( 1.5f ) );
 	}

@@ -73,6 +73,8 @@ public class EndStageTests : GameTest, IDisposable
 		Assert.Equal(1000, int.Parse(tPoints[2]));
 		Assert.Equal(nTotal.ToString(), Text("TextHiScore"));
 		Assert.True(Shown("NewHiScore"));
+		// Signed out: no friends rank.
+		Assert.Equal("not ranked", Text("StageRank"));
 
 		Assert.Equal((int)PlanetStageIcon.EStageStatus.STAGE_STATE_PERFECT, Get("Stage1.2State"));
 		Assert.Equal(1, Get("Stage1.2StageJustFinished"));
@@ -92,6 +94,12 @@ public class EndStageTests : GameTest, IDisposable
 		PowerUpTests.StartStage("Stage1.2", ("Stage1.2State", (int)PlanetStageIcon.EStageStatus.STAGE_STATE_PERFECT),
 			("Stage1.2HiScore", 99999), ("Stage1.2GemHiScore", 10), ("NumPerfectLevels", 1));
 		Win(2);
+		// A click in the count-up shows the results at once, the rank among them.
+		Host.Wait(6f);
+		Assert.Equal("", Text("TextTotalPoints"));
+		Host.Tap("DialogEndGame/BackgroundWon");
+		Assert.NotEqual("", Text("TextTotalPoints"));
+		Assert.Equal("not ranked", Text("StageRank"));
 		Host.Wait(12f);
 		Assert.Equal(8, NumShown("Crystal"));
 		Assert.False(Shown("PerfectIcon"));
@@ -171,6 +179,26 @@ public class EndStageTests : GameTest, IDisposable
 		Host.Tap("GUIButtonPlay");
 		Host.Wait(6f);
 		Assert.Equal(3, PowerUpTests.Monsters().Count);
+	}
+
+	[Fact]
+	public void RestartingAfterAWinInEasyModeGivesTheWavesTheirShareBack()
+	{
+		// Once the game is finished, the waves carry their full count.
+		PowerUpTests.StartStage("Stage1.2", ("NumFinishedGame", 1));
+		Assert.Equal(0f, WaveManager.instance.ExtraMonstersInWave);
+		GameStatus.instance.NumLost = 4;
+		Lose();
+		Host.Tap("ButtonReset");
+		Host.Wait(1f);
+		Host.Tap("YES");
+		Host.Wait(1f);
+		Assert.Equal(-0.4f, WaveManager.instance.ExtraMonstersInWave);
+		Win(0);
+		Host.Wait(12f);
+		Host.Tap("ButtonReset");
+		Assert.False(GameStatus.instance.EasyModeEnabled);
+		Assert.Equal(0f, WaveManager.instance.ExtraMonstersInWave);
 	}
 
 	[Fact]

@@ -140,6 +140,20 @@ public class TowerTests : GameTest
 	}
 
 	[Fact]
+	public void ALockedSellButtonIsHiddenAndSellsNothing()
+	{
+		StartStage();
+		Host.Drag("BtnTowerCannon", "TowerPlace1");
+		Host.Tap(CANNON);
+		Host.Wait(0.3f);
+		GuiButtonSell.instance.Locked = true;
+		Assert.Equal(0, Drawn("MenuTowerSelect/BtnSell"));
+		Host.Hold("BtnSell", 0.6f);
+		Assert.Equal("50", Text("TextMoney"));
+		Assert.Equal(1, Drawn(CANNON));
+	}
+
+	[Fact]
 	public void ResearchInTheBrainTowerIsPaidAndPutsTheTowerOnTheBar()
 	{
 		StartStage();
