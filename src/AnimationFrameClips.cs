@@ -68,9 +68,9 @@ public class AnimationFrameClips : MonoBehaviour {
 			if(_ClipLoop < _Clips[_ClipIndex]._Loops)
 			{
 				_CurrentFrameIndex++;
-				// A loop is counted when the index reaches the last frame, before wrapping back to
-				// the first.
-				if(_CurrentFrameIndex >= _Clips[_ClipIndex]._Frames.Length - 1)
+				// A loop is counted once, when the index reaches the last frame (for a one-frame
+				// clip, when it wraps back to it).
+				if(_CurrentFrameIndex % _Clips[_ClipIndex]._Frames.Length == _Clips[_ClipIndex]._Frames.Length - 1)
 				{
 					_ClipLoop++;
 				}
@@ -117,9 +117,8 @@ public class AnimationFrameClips : MonoBehaviour {
 	void MoveTexture()
 	{
 		float x = ( _CurrentFrame % _FramesX ) * _ScaleX;
-		// The row comes from dividing by _FramesY, so frames map to rows correctly only on square
-		// sheets.
-		float y = (_CurrentFrame / _FramesY) * _ScaleY;
+		// Each row holds _FramesX frames.
+		float y = (_CurrentFrame / _FramesX) * _ScaleY;
 		
 		renderer.material.mainTextureOffset = new Vector2(x, y);
 	}

@@ -47,8 +47,8 @@ public class AnimationSpioch : MonoBehaviour
 	void MoveTexture()
 	{
 		float x = ( _CurrentFrame %_FramesX )*_ScaleX;
-		// Rows are counted from the top, since UV offset y grows upward.
-		float y = (1 - _CurrentFrame/_FramesY)*_ScaleY;
+		// Rows of _FramesX frames are counted from the top, since UV offset y grows upward.
+		float y = (_FramesY - 1 - _CurrentFrame/_FramesX)*_ScaleY;
 		
 		renderer.material.mainTextureOffset = new Vector2(x,y);
 	}

@@ -25,13 +25,9 @@ public static class AudioSourceExtensions {
 	/// <param name="onComplete">On complete.</param>
 	public static IEnumerator fadeOutClip(this AudioSource audioSource, float fDuration, AudioClip clip, System.Action onComplete) 
 	{
-		// The new clip starts first and the fade then lowers its volume.
-		audioSource.playClip(clip);
-
+		// The current clip is faded out first; the new one then starts at the starting volume.
 		float startVolume = audioSource.volume;
 		
-		// The volume is not restored after the loop, so the source stays at 0 until it is set
-		// again.
 		while (audioSource.volume > 0)
 		{
 			// The step scales with the starting volume; volume 1 and fDuration 2 lose 0.5 per
@@ -40,6 +36,9 @@ public static class AudioSourceExtensions {
 			
 			yield return null;
 		}
+		
+		audioSource.volume = startVolume;
+		audioSource.playClip(clip);
 		
 		if(onComplete != null)
 			onComplete();

@@ -102,7 +102,7 @@ public class BulletsSpriteManager : MonoBehaviour
 			offset.y+=size.y/2;
 			break;
 		case eZaczepienie.PrawyGorny:
-			offset.y-=size.x;
+			offset.x-=size.x;
 			break;
 		case eZaczepienie.LewyDolny:
 			offset.y+=size.y;

@@ -205,6 +205,7 @@ public class GemLikeCoin : MonoBehaviour
 					
 					// przywracamy timer lotu po odbiciu
 					m_PrivateData.m_fFlyTimer = FlyTime;
+					m_PrivateData.m_eCoinState = ECoinState.STATE_FADE_IN;
 				}
 			}
 		}

@@ -67,6 +67,10 @@ public class ItemBlinking : MonoBehaviour {
 
 	}
 	
+	void OnDestroy () {
+		Destroy(m_COMaterial);
+	}
+	
 	/// <summary>
 	/// Update the items blink.
 	/// </summary>

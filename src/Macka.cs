@@ -80,12 +80,12 @@ public class Macka : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
     {
-        // Rebuilds the vertices every frame from the current position and time; the mesh itself is
-        // reused.
+        // Rebuilds the vertices every frame from the current time, in the object's local space; the
+        // mesh itself is reused.
         Vector3 vNextVect = new Vector3( 0, m_fQuadHeight, 0 );
         Vector3 leftVec = Vector3.left * _KonarSzerokosc;
-        Vector3 p0 = transform.position + leftVec;
-        Vector3 p1 = transform.position - leftVec;
+        Vector3 p0 = leftVec;
+        Vector3 p1 = -leftVec;
         InitGalaz( 0, p0, p1, vNextVect, leftVec, 0, 0.2f );
 	}
 
@@ -137,5 +137,6 @@ public class Macka : MonoBehaviour
         }
 
         m_COMesh.vertices = m_tVertices;        
+        m_COMesh.RecalculateBounds();
     }
 }

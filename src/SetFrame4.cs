@@ -87,8 +87,9 @@ public class SetFrame4 : MonoBehaviour
         {
             foreach(AnimationState anim in animation)
             {
-                m_fAnimSpeed = anim.speed;
-                // Pausing twice in a row would store 0 here and the animation would not resume.
+                // A second pause in a row keeps the speed stored by the first.
+                if (anim.speed != 0)
+                    m_fAnimSpeed = anim.speed;
                 anim.speed = 0;
             }
         }

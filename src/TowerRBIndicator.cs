@@ -156,6 +156,12 @@ public class TowerRBIndicator : MonoBehaviour
 		}
 	}
 	
+	void OnDestroy()
+	{
+		// The material copy made in Start belongs to this indicator alone.
+		Destroy(m_COMaterial);
+	}
+	
 	public void EvTowerUpgrade()
 	{
 		m_COTransform.position = _ParentTower.transform.position + _ParentTower.WeaponOffset;

@@ -38,6 +38,8 @@ public class WalkInThePath : MonoBehaviour {
 
             if (!_Loop)
             {
+                // Without a loop it stops at the end of the path.
+                m_fPathPos = 1.0f;
                 enabled = false;
             }
         }

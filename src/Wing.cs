@@ -126,6 +126,7 @@ public class Wing : MonoBehaviour
 						m_COAnimLightning.Stop("WingIdleShow");
 						m_COAnimLightning.Play("WingHide");
 			
+			m_fTimer = Random.Range(1.0f, 1.5f);
 			m_eWingState = EWingState.HIDING;
 		}
 	}

@@ -114,6 +114,104 @@ public class SaveTests : GameTest
 		Assert.DoesNotContain(vSources, s => s.isPlaying);
 	}
 
+	[Fact]
+	public void FadingTheMusicOutThenStartsTheNextClipAtItsVolume()
+	{
+		Engine.Layout(() =>
+		{
+			GameObject goMusic = new GameObject("MusicManager");
+			goMusic.AddComponent<AudioSource>().clip = new AudioClip("Music", 60f);
+			goMusic.AddComponent<MusicManager>();
+		});
+		Host.Step();
+		AudioSource coAudio = MusicManager.instance.audio;
+		MusicManager.instance.StartCoroutine(coAudio.fadeOutClip(1f, new AudioClip("Music2", 60f), null));
+		Host.Wait(0.5f);
+		Assert.Equal("Music", coAudio.clip.name);
+		Assert.InRange(coAudio.volume, 0.3f, 0.7f);
+		Host.Wait(0.7f);
+		Assert.Equal("Music2", coAudio.clip.name);
+		Assert.True(coAudio.isPlaying);
+		Assert.Equal(1f, coAudio.volume);
+	}
+
+	/// <summary>
+	/// The texture offsets a renderer shows over the next changes (its material is its own copy).
+	/// </summary>
+	static List<Vector2> Offsets(Renderer coRenderer, int nChanges)
+	{
+		List<Vector2> vOffsets = new List<Vector2>();
+		Vector2 vLast = coRenderer.material.mainTextureOffset;
+		for (int i = 0; i < 300 && vOffsets.Count < nChanges; ++i)
+		{
+			Host.Step();
+			if (coRenderer.material.mainTextureOffset != vLast)
+				vOffsets.Add(vLast = coRenderer.material.mainTextureOffset);
+		}
+		return vOffsets;
+	}
+
+	/// <summary>
+	/// On a sheet of 4 x 2 cells: a clip of cells 5 and 6 played twice (5 first, set at the start), then a one-cell
+	/// clip, then the first again; and a sheet cycled
+	/// through all its cells (rows of AnimationFrameClips counted from the bottom, of AnimationSpioch from the top).
+	/// </summary>
+	[Fact]
+	public void SpriteSheetAnimationsShowTheirCellsAndLoops()
+	{
+		AnimationFrameClips coClips = null;
+		AnimationSpioch coSpioch = null;
+		Engine.Layout(() =>
+		{
+			coClips = new GameObject("Clips").AddComponent<AnimationFrameClips>();
+			coClips.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+			coClips._FramesX = 4;
+			coClips._FramesY = 2;
+			coClips._Clips = new[] { new AnimationFrameClips.FrameClipData { _Frames = new[] { 5, 6 }, _MinLoops = 2, _MaxLoops = 3 }, new AnimationFrameClips.FrameClipData { _Frames = new[] { 1 } } };
+		});
+		Assert.Equal(new[] { new Vector2(0.5f, 0.5f), new Vector2(0.25f, 0.5f), new Vector2(0.5f, 0.5f), new Vector2(0.25f, 0f), new Vector2(0.25f, 0.5f) }, Offsets(coClips.renderer, 5));
+
+		Engine.Layout(() =>
+		{
+			coSpioch = new GameObject("Spioch").AddComponent<AnimationSpioch>();
+			coSpioch.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+			coSpioch._FramesX = 4;
+			coSpioch._FramesY = 2;
+			coSpioch._FrameTime = coSpioch._MinPauseTime = coSpioch._MaxPauseTime = 0.1f;
+		});
+		Assert.Equal(new[] { new Vector2(0.25f, 0.5f), new Vector2(0.5f, 0.5f), new Vector2(0.75f, 0.5f), new Vector2(0f, 0f), new Vector2(0.25f, 0f), new Vector2(0.5f, 0f), new Vector2(0.75f, 0f), new Vector2(0f, 0.5f) }, Offsets(coSpioch.renderer, 8));
+	}
+
+	/// <summary>
+	/// The swaying strip is built in its object's space and bounded where it is drawn; a bullet sprite anchored at
+	/// its right-top corner has that corner at the point it is drawn at.
+	/// </summary>
+	[Fact]
+	public void MeshesAreBuiltAroundTheirObjectsAndAnchors()
+	{
+		Macka coMacka = null;
+		BulletsSpriteManager coBullets = null;
+		Engine.Layout(() =>
+		{
+			coMacka = new GameObject("Macka").AddComponent<Macka>();
+			coMacka.transform.position = new Vector3(5f, 0f, 3f);
+			coMacka._AnimationCurve = AnimationCurve.Linear(0f, 1f, 1f, 0.5f);
+			coBullets = new GameObject("Bullets").AddComponent<BulletsSpriteManager>();
+			coBullets.Zaczepienie = BulletsSpriteManager.eZaczepienie.PrawyGorny;
+			coBullets.sprajty = new[] { new BulletsSpriteManager.Sprite() };
+		});
+		Host.Wait(0.5f);
+		Vector3[] vVertices = coMacka.GetComponent<MeshFilter>().sharedMesh.vertices;
+		Assert.Equal(new Vector3(-2f, 0f, 0f), vVertices[0]);
+		foreach (Vector3 v in vVertices)
+			Assert.True(coMacka.renderer.bounds.Contains(coMacka.transform.TransformPoint(v)));
+
+		Vector3 vPos = new Vector3(1f, 0f, 2f);
+		coBullets.drawSprite(vPos, 1f, 0f, 1f, 0);
+		Host.Step();
+		Assert.Equal(vPos, coBullets.GetComponent<MeshFilter>().sharedMesh.vertices[1]);
+	}
+
 	/// <summary>
 	/// Values written through the secure calls come back after a restart, and neither key nor value is kept in plain text.
 	/// </summary>

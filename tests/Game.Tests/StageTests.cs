@@ -201,6 +201,32 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
+	public void AFrameAnimationPausedByThePauseAndATutorialRunsAgainOnResume()
+	{
+		StartStage();
+		AnimationState coBlast = null;
+		Engine.Layout(() =>
+		{
+			GameObject goBlast = new GameObject("MonsterBlast");
+			goBlast.AddComponent<Animation>().AddClip("Blast", 1f);
+			goBlast.AddComponent<SetFrame4>();
+			coBlast = goBlast.animation["Blast"];
+		});
+		Host.Tap("GUIButtonPlay");
+		Host.Tap("GUIButtonPause");
+		Host.Wait(0.5f);
+		Assert.Equal(0f, coBlast.speed);
+		GUICamera.instance.ShowDialogTutorial(true, MenuHelp.EUnlockHelp.MONSTER_RED_NORMAL);
+		Host.Wait(0.5f);
+		Host.Tap("DialogTutorial/ButtonOk");
+		Host.Wait(1f);
+		Host.Tap("ButtonResume");
+		Host.Wait(0.5f);
+		Assert.Equal(Level.EGameState.MODE_NORMAL, Level.instance.StageState);
+		Assert.Equal(1f, coBlast.speed);
+	}
+
+	[Fact]
 	public void PauseMenuRestartsAfterConfirming()
 	{
 		StartStage();
