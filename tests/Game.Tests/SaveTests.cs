@@ -117,17 +117,11 @@ public class SaveTests : GameTest
 	[Fact]
 	public void FadingTheMusicOutThenStartsTheNextClipAtItsVolume()
 	{
-		Engine.Layout(() =>
-		{
-			GameObject goMusic = new GameObject("MusicManager");
-			goMusic.AddComponent<AudioSource>().clip = new AudioClip("Music", 60f);
-			goMusic.AddComponent<MusicManager>();
-		});
-		Host.Step();
+		PowerUpTests.StartStage("Stage1.0");
 		AudioSource coAudio = MusicManager.instance.audio;
 		MusicManager.instance.StartCoroutine(coAudio.fadeOutClip(1f, new AudioClip("Music2", 60f), null));
 		Host.Wait(0.5f);
-		Assert.Equal("Music", coAudio.clip.name);
+		Assert.Equal("MusicStage1", coAudio.clip.name);
 		Assert.InRange(coAudio.volume, 0.3f, 0.7f);
 		Host.Wait(0.7f);
 		Assert.Equal("Music2", coAudio.clip.name);
