@@ -140,12 +140,12 @@ public class IDCloudManager : TSingleton<IDCloudManager>
 				int nCloudNumFinishedGame = 0;
 				// More games finished in the cloud means cloud values overwrite local ones
 				// outright.
-				if ( vCloudData.ContainsKey( (string)"NumFinishedGame" ) && int.TryParse(vCloudData[ "NumFinishedGame" ] as string, out nCloudNumFinishedGame) && nCloudNumFinishedGame > PlayerPrefsWrapper.GetIntSecure( (string)"NumFinishedGame", 0 ) )
+				if ( vCloudData.ContainsKey( "NumFinishedGame" ) && int.TryParse(vCloudData[ "NumFinishedGame" ] as string, out nCloudNumFinishedGame) && nCloudNumFinishedGame > PlayerPrefsWrapper.GetIntSecure( "NumFinishedGame", 0 ) )
 				{
 					ConsumeDataGameCompleted( vCloudData );
 				}
-				else if ( (	!vCloudData.ContainsKey( (string)"NumFinishedGame" ) && PlayerPrefsWrapper.GetIntSecure( (string)"NumFinishedGame", 0 ) == 0 ) || 
-						  ( 	vCloudData.ContainsKey( (string)"NumFinishedGame" ) && int.TryParse(vCloudData[ "NumFinishedGame" ] as string, out nCloudNumFinishedGame) &&  nCloudNumFinishedGame == PlayerPrefsWrapper.GetIntSecure( (string)"NumFinishedGame", 0 )	) )
+				else if ( (	!vCloudData.ContainsKey( "NumFinishedGame" ) && PlayerPrefsWrapper.GetIntSecure( "NumFinishedGame", 0 ) == 0 ) || 
+						  ( 	vCloudData.ContainsKey( "NumFinishedGame" ) && int.TryParse(vCloudData[ "NumFinishedGame" ] as string, out nCloudNumFinishedGame) &&  nCloudNumFinishedGame == PlayerPrefsWrapper.GetIntSecure( "NumFinishedGame", 0 )	) )
 				{
 					// Equal counts, or no cloud count with zero local, merge key by key and keep
 					// the higher value; if the cloud shows fewer games, nothing is taken.

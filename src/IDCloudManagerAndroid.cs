@@ -73,12 +73,12 @@ public class IDCloudManagerAndroid : IDCloudManager
 			if ( vCloudData != null )
 			{
 				int nCloudNumFinishedGame = 0;
-				if ( vCloudData.ContainsKey( (string)"NumFinishedGame" ) && int.TryParse(vCloudData[ "NumFinishedGame" ] as string, out nCloudNumFinishedGame) && nCloudNumFinishedGame > PlayerPrefsWrapper.GetIntSecure( (string)"NumFinishedGame", 0 ) )
+				if ( vCloudData.ContainsKey( "NumFinishedGame" ) && int.TryParse(vCloudData[ "NumFinishedGame" ] as string, out nCloudNumFinishedGame) && nCloudNumFinishedGame > PlayerPrefsWrapper.GetIntSecure( "NumFinishedGame", 0 ) )
 				{
 					ConsumeDataGameCompleted( vCloudData );
 				}
-				else if ( (	!vCloudData.ContainsKey( (string)"NumFinishedGame" ) && PlayerPrefsWrapper.GetIntSecure( (string)"NumFinishedGame", 0 ) == 0 ) || 
-						  ( 	vCloudData.ContainsKey( (string)"NumFinishedGame" ) && int.TryParse(vCloudData[ "NumFinishedGame" ] as string, out nCloudNumFinishedGame) &&  nCloudNumFinishedGame == PlayerPrefsWrapper.GetIntSecure( (string)"NumFinishedGame", 0 )	) )
+				else if ( (	!vCloudData.ContainsKey( "NumFinishedGame" ) && PlayerPrefsWrapper.GetIntSecure( "NumFinishedGame", 0 ) == 0 ) || 
+						  ( 	vCloudData.ContainsKey( "NumFinishedGame" ) && int.TryParse(vCloudData[ "NumFinishedGame" ] as string, out nCloudNumFinishedGame) &&  nCloudNumFinishedGame == PlayerPrefsWrapper.GetIntSecure( "NumFinishedGame", 0 )	) )
 				{
 					ConsumeDataGameNotCompleted( vCloudData );
 				}
@@ -93,12 +93,12 @@ public class IDCloudManagerAndroid : IDCloudManager
 				if ( vCloudData != null )
 				{
 					int nCloudNumFinishedGame = 0;
-					if ( vCloudData.ContainsKey( (string)"NumFinishedGame" ) && int.TryParse(vCloudData[ "NumFinishedGame" ] as string, out nCloudNumFinishedGame) && nCloudNumFinishedGame > PlayerPrefsWrapper.GetIntSecure( (string)"NumFinishedGame", 0 ) )
+					if ( vCloudData.ContainsKey( "NumFinishedGame" ) && int.TryParse(vCloudData[ "NumFinishedGame" ] as string, out nCloudNumFinishedGame) && nCloudNumFinishedGame > PlayerPrefsWrapper.GetIntSecure( "NumFinishedGame", 0 ) )
 					{
 						ConsumeDataGameCompleted( vCloudData );
 					}
-					else if ( (	!vCloudData.ContainsKey( (string)"NumFinishedGame" ) && PlayerPrefsWrapper.GetIntSecure( (string)"NumFinishedGame", 0 ) == 0 ) || 
-							  ( 	vCloudData.ContainsKey( (string)"NumFinishedGame" ) && int.TryParse(vCloudData[ "NumFinishedGame" ] as string, out nCloudNumFinishedGame) &&  nCloudNumFinishedGame == PlayerPrefsWrapper.GetIntSecure( (string)"NumFinishedGame", 0 )	) )
+					else if ( (	!vCloudData.ContainsKey( "NumFinishedGame" ) && PlayerPrefsWrapper.GetIntSecure( "NumFinishedGame", 0 ) == 0 ) || 
+							  ( 	vCloudData.ContainsKey( "NumFinishedGame" ) && int.TryParse(vCloudData[ "NumFinishedGame" ] as string, out nCloudNumFinishedGame) &&  nCloudNumFinishedGame == PlayerPrefsWrapper.GetIntSecure( "NumFinishedGame", 0 )	) )
 					{
 						ConsumeDataGameNotCompleted( vCloudData );
 					}
