@@ -392,13 +392,13 @@ public class IDCloudManager : TSingleton<IDCloudManager>
 			if ( iCloud == PlanetStageIcon.EStageStatus.STAGE_STATE_PERFECT || iCloud == PlanetStageIcon.EStageStatus.STAGE_STATE_COMPLETED )
 			{
 				// Unlockujemy Jellypedia.
-				string[] AnotherPowers = StagesNames.GetUnlockJellypedia( strMission );
+				string[] strUnlockItems = StagesNames.GetUnlockJellypedia( strMission );
 				
-				if ( AnotherPowers != null )
+				if ( strUnlockItems != null )
 				{
-					for ( int x = 0; x < AnotherPowers.Length; x ++ )
+					for ( int x = 0; x < strUnlockItems.Length; x ++ )
 					{
-						PlayerPrefsWrapper.SetIntSecure( "Jellypedia" + AnotherPowers[ x ], 1 );
+						PlayerPrefsWrapper.SetIntSecure( "Jellypedia" + strUnlockItems[ x ], 1 );
 					}
 				}
 			}
