@@ -56,8 +56,8 @@ public class InitSaveGame : MonoBehaviour {
         PlayerPrefsWrapper.SetIntSecure("CurrSelStage", 5);
 
         PlayerPrefsWrapper.SetIntSecure(StagesNames.GetStageFileName(22) + "State", (int)PlanetStageIcon.EStageStatus.STAGE_STATE_AVAILABLE);
-        PlayerPrefsWrapper.SetIntSecure(StagesNames.GetStageFileName(23) + "State", 3);
-        PlayerPrefsWrapper.SetIntSecure("Stage2.2UnlockStory", (int)1);
+        PlayerPrefsWrapper.SetIntSecure(StagesNames.GetStageFileName(23) + "State", (int)PlanetStageIcon.EStageStatus.STAGE_STATE_NOT_AVAILABLE);
+        PlayerPrefsWrapper.SetIntSecure("Stage2.2UnlockStory", 1);
     }
 
 	/* Ta funkcja będzie wywołana tyko raz gdy gra będzie uruchomiona pierwszy raz
@@ -202,7 +202,7 @@ public class InitSaveGame : MonoBehaviour {
         }
         else
         {
-            PlayerPrefsWrapper.SetIntSecure(strKey + "State", 5);
+            PlayerPrefsWrapper.SetIntSecure(strKey + "State", (int)PlanetStageIcon.EStageStatus.STAGE_STATE_WAIT_TO_UNLOCK);
         }
     }
 
