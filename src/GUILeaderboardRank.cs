@@ -54,12 +54,12 @@ public class GUILeaderboardRank : MonoBehaviour
 	}
 
 	
-	public void SetGameCenterScore(string nScore)
+	public void SetGameCenterScore(string strScore)
 	{
 		// An empty string with _ShowOnlyIfAvailable set leaves the text as it was. The fallback
 		// here has no _InitText prefix.
-		if(!string.IsNullOrEmpty(nScore))
-			_TextMesh.text = _InitText + nScore;
+		if(!string.IsNullOrEmpty(strScore))
+			_TextMesh.text = _InitText + strScore;
 		else if(!_ShowOnlyIfAvailable)
 			_TextMesh.text = TSingleton<LocalizationManager>.singleton.GetText("ID_M_5");
 	}
