@@ -167,9 +167,9 @@ public class HelperClass : MonoBehaviour
     }
 
     #region String
-    public static void SaveStrToPrefs(string fValue, string strPrefName)
+    public static void SaveStrToPrefs(string strValue, string strPrefName)
     {
-        PlayerPrefsWrapper.SetStringSecure(strPrefName, fValue);
+        PlayerPrefsWrapper.SetStringSecure(strPrefName, strValue);
     }
 
     /* Wczytuje string i usuwa wartosc */
@@ -177,9 +177,9 @@ public class HelperClass : MonoBehaviour
     {
         // Reading also deletes the key, so a second load of the same name returns the default
         // (string.Empty here, 0 for the numeric loaders).
-        string fToRet = PlayerPrefsWrapper.GetStringSecure(strPrefName, string.Empty);
+        string strToRet = PlayerPrefsWrapper.GetStringSecure(strPrefName, string.Empty);
         PlayerPrefsWrapper.DeleteKeySecure(strPrefName);
-        return fToRet;
+        return strToRet;
     }
     #endregion
 
@@ -220,31 +220,31 @@ public class HelperClass : MonoBehaviour
     /* Wczytuje int i usuwa wartosc */
     public static int LoadIntFromPrefs(string strPrefName)
     {
-        int fToRet = PlayerPrefsWrapper.GetIntSecure(strPrefName, 0);
+        int nToRet = PlayerPrefsWrapper.GetIntSecure(strPrefName, 0);
         PlayerPrefsWrapper.DeleteKeySecure(strPrefName);
-        return fToRet;
+        return nToRet;
     }
 
     #endregion
     #region Boolean
-    public static void SaveBooleanToPrefs(bool fValue, string strPrefName)
+    public static void SaveBooleanToPrefs(bool bValue, string strPrefName)
     {
         // A bool is stored as the int 1 or 0. On load any nonzero int becomes true.
-        PlayerPrefsWrapper.SetIntSecure(strPrefName, Convert.ToInt32(fValue));
+        PlayerPrefsWrapper.SetIntSecure(strPrefName, Convert.ToInt32(bValue));
     }
 
     /* Wczytuje boolean i usuwa wartosc */
-    public static void LoadBooleanFrom(ref bool fValue, string strPrefName)
+    public static void LoadBooleanFrom(ref bool bValue, string strPrefName)
     {
-        fValue = Convert.ToBoolean(PlayerPrefsWrapper.GetIntSecure(strPrefName, 0));
+        bValue = Convert.ToBoolean(PlayerPrefsWrapper.GetIntSecure(strPrefName, 0));
         PlayerPrefsWrapper.DeleteKeySecure(strPrefName);
     }
 
     /* Wczytuje boolean NIE usuwa wartosc */
-    public static void LoadBooleanFromNoDelete(ref bool fValue, string strPrefName)
+    public static void LoadBooleanFromNoDelete(ref bool bValue, string strPrefName)
     {
         // Unlike LoadBooleanFrom, this leaves the key in place so it can be read again.
-        fValue = Convert.ToBoolean(PlayerPrefsWrapper.GetIntSecure(strPrefName, 0));
+        bValue = Convert.ToBoolean(PlayerPrefsWrapper.GetIntSecure(strPrefName, 0));
     }
     #endregion
 
