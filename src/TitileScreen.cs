@@ -47,7 +47,7 @@ public class TitileScreen : MonoBehaviour
 
     void Awake()
     {
-		windowRect = new Rect( Screen.width/2 - 200, Screen.height*0.05f , 400, 200);
+		windowRect = new Rect( Screen.width/2 - WINDOW_WIDTH/2, Screen.height*0.05f , WINDOW_WIDTH, WINDOW_HEIGHT);
     }
     
 	void OnDestroy()
