@@ -213,7 +213,7 @@ public class DialogEndGame : TDialog
 		// A click skips the rest of the count-up, but only once the lives reveal is over. The
 		// final values are written straight in, and the state drops to NOTHING so this block runs
 		// only once.
-		if (Input.GetMouseButtonDown(0) && m_eCurrentState != 0 && m_eCurrentState != EState.UPDATE_GEMS)
+		if (Input.GetMouseButtonDown(0) && m_eCurrentState != EState.NOTHING && m_eCurrentState != EState.UPDATE_GEMS)
 		{
 			_TextHiScore.gameObject.SetActive(true);
 			m_nCurrentPointsTime = GameStatus.instance.TimePoints;
