@@ -243,7 +243,7 @@ public class DialogEndGame : TDialog
 		return strText;
 	}
 
-	private string FormatSummaryText2(string strText)
+	private string FormatSummaryTextWithCoins(string strText)
 	{
 		strText = string.Format(strText, TSingleton<LocalizationManager>.singleton.GetText("ID_M_9"), TSingleton<LocalizationManager>.singleton.GetText("ID_M_10"), TSingleton<LocalizationManager>.singleton.GetText("ID_M_11"), TSingleton<LocalizationManager>.singleton.GetText("ID_M_19"), TSingleton<LocalizationManager>.singleton.GetText("ID_M_20"), TSingleton<LocalizationManager>.singleton.GetText("ID_M_18"));
 		return strText;
@@ -412,7 +412,7 @@ public class DialogEndGame : TDialog
 			m_eCurrentState = EState.UPDATE_HISCORE;
 			_SfxArcadePoints.Stop();
 			m_nCurrentPointsTotal = m_nCurrentPointsTime + m_nCurrentPointsMonsters + m_nCurrentPointsGems + m_nCurrentPointsTowers + m_nCurrentPointsCoins;
-			_TextNamePoints.text = FormatSummaryText2("{0}\n{1}\n{2}\n{3}\n{4}\n-----------------------\n{5}");
+			_TextNamePoints.text = FormatSummaryTextWithCoins("{0}\n{1}\n{2}\n{3}\n{4}\n-----------------------\n{5}");
 			_TextPoints.text = m_nCurrentPointsTime + "\n" + m_nCurrentPointsMonsters + "\n" + m_nCurrentPointsGems + "\n" + m_nCurrentPointsTowers + "\n" + m_nCurrentPointsCoins + "\n\n" + m_nCurrentPointsTotal;
 			_SfxGlobalScore.Play();
 		}
