@@ -66,7 +66,7 @@ public class DialogMainMenu : TDialog
 
     void Start()
     {
-        m_GOLastButtonpressed = _StartGameButton as GameObject;
+        m_GOLastButtonpressed = _StartGameButton;
 
         // NumOpenedMainMenu is an unlock stage from 0 to 3. Each opening moves it forward by at
         // most one step, and only when the matching unlock flag is set.
@@ -211,7 +211,7 @@ public class DialogMainMenu : TDialog
 
     public void SwitchButtonGlow(GameObject goButtonPressed)
     {
-        m_GOLastButtonpressed = goButtonPressed as GameObject;
+        m_GOLastButtonpressed = goButtonPressed;
         // The button needs a descendant named plane_xy_GLOW that has a FadeInOutItem. Otherwise
         // this line throws.
         m_GOLastButtonpressed.transform.FindChildRecursively("plane_xy_GLOW").GetComponent<FadeInOutItem>().Activate();
