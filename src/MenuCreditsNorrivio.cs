@@ -20,7 +20,7 @@ public class MenuCreditsNorrivio : TDialog
 	/// <summary>
 	/// Tracks a press that began on the credits area; cleared on release.
 	/// </summary>
-	private bool m_bDragObj = new bool();
+	private bool m_bDragObj = false;
 	private bool m_bActive = false;
 
     public static event System.Action EventBtnBackPressed;
