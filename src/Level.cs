@@ -135,15 +135,13 @@ public class Level : MonoBehaviour
             UnlockThings(currentState);
             if (GameStatus.instance.CurrentLife == initLife && !IsBonusStage)
 			{
-                // State 4 marks perfect and state 1 completed, matching the integers read back as
-                // PlanetStageIcon.EStageStatus.
-                PlayerPrefsWrapper.SetIntSecure(m_strStageName + "State", 4);
+                PlayerPrefsWrapper.SetIntSecure(m_strStageName + "State", (int)PlanetStageIcon.EStageStatus.STAGE_STATE_PERFECT);
 				PlayerPrefsWrapper.SetIntSecure(m_strStageName + "StageJustFinished", 1);
 				PlayerPrefsWrapper.SetIntSecure("NumPerfectLevels", PlayerPrefsWrapper.GetIntSecure("NumPerfectLevels", 0) + 1);
 			}
 			else if (currentState != PlanetStageIcon.EStageStatus.STAGE_STATE_COMPLETED)
 			{
-                PlayerPrefsWrapper.SetIntSecure(m_strStageName + "State", 1);
+                PlayerPrefsWrapper.SetIntSecure(m_strStageName + "State", (int)PlanetStageIcon.EStageStatus.STAGE_STATE_COMPLETED);
 				PlayerPrefsWrapper.SetIntSecure(m_strStageName + "StageJustFinished", 1);
 			}
         }
@@ -296,7 +294,7 @@ public class Level : MonoBehaviour
     [ContextMenu("Skasuj Save'a")]
     public void ClearSave()
     {
-        // Wipes every pref, including settings, then seeds first-launch defaults and locks every
+        // Wipes every pref, including settings, then seeds first-launch defaults and hides every
         // stage.
         PlayerPrefs.DeleteAll();
 
@@ -306,7 +304,7 @@ public class Level : MonoBehaviour
         Dictionary<int, string>.Enumerator iter = StagesNames.GetStageFileNamesEnumerator();
         while (iter.MoveNext())
         {
-            PlayerPrefsWrapper.SetIntSecure(iter.Current.Value.ToString() + "State", 0);
+            PlayerPrefsWrapper.SetIntSecure(iter.Current.Value + "State", (int)PlanetStageIcon.EStageStatus.STAGE_STATE_HIDE);
         }
 
         // Stage number 11 is left available as the starting stage after a reset.
