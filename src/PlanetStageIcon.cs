@@ -249,7 +249,7 @@ public class PlanetStageIcon : MonoBehaviour
 	/// </summary>
 	public void CheckIsWatingToUnlock(int nNumPerfects)
 	{
-		if ((int)m_eStageStatus == (int)EStageStatus.STAGE_STATE_WAIT_TO_UNLOCK)
+		if (m_eStageStatus == EStageStatus.STAGE_STATE_WAIT_TO_UNLOCK)
 		{
 			if (_NumPerfectsToUnlock <= nNumPerfects)
 			{
