@@ -30,10 +30,10 @@ public class IconGlue : MonoBehaviour
     {
         if (Vertical == eLepyVertical.Gora)
         {
-            Vector3 bottomScreen = GUICamera.WorldToScreenPoint(renderer.bounds.max);
+            Vector3 topScreen = GUICamera.WorldToScreenPoint(renderer.bounds.max);
             // Only newPos.y is used, so the stray first coordinate does not matter; the top edge
             // goes to Screen.height plus the y offset.
-            Vector3 newPos = GUICamera.ScreenToWorldPoint(new Vector3(bottomScreen.y, Screen.height+_Offset.y, bottomScreen.z));
+            Vector3 newPos = GUICamera.ScreenToWorldPoint(new Vector3(topScreen.y, Screen.height+_Offset.y, topScreen.z));
 
             Vector3 pos = transform.position;
             // The shift is the world distance between the bounds edge and the target, so pivot
@@ -45,8 +45,8 @@ public class IconGlue : MonoBehaviour
 
         if (Vertical == eLepyVertical.Dol)
         {
-            Vector3 topScreen = GUICamera.WorldToScreenPoint(renderer.bounds.min);
-            Vector3 newPos = GUICamera.ScreenToWorldPoint(new Vector3( topScreen.y,  0+_Offset.y, topScreen.z)); 
+            Vector3 bottomScreen = GUICamera.WorldToScreenPoint(renderer.bounds.min);
+            Vector3 newPos = GUICamera.ScreenToWorldPoint(new Vector3( bottomScreen.y,  0+_Offset.y, bottomScreen.z)); 
 
             Vector3 pos = transform.position;
             pos.y += newPos.y - renderer.bounds.min.y;
