@@ -13,7 +13,7 @@ public class CameraStageEnter : MonoBehaviour {
     public float _StartFov = 1.5f;
     public float _ShowTime = 2.0f;
 
-    private Vector3 m_vCurrentPos;
+    private Vector3 m_vMoveDelta;
     private Transform m_COTransform;
 
     private float m_fTimer;
@@ -26,7 +26,7 @@ public class CameraStageEnter : MonoBehaviour {
 
 	void Awake () {
         m_COTransform = transform;
-        m_vCurrentPos = _MoveTo - _MoveFrom;
+        m_vMoveDelta = _MoveTo - _MoveFrom;
         // The scene size is fixed at 3.3 here, so the end size never comes from the camera setup.
         Camera.main.orthographicSize = 3.3f;
         m_fBasicFov = Camera.main.orthographicSize;
@@ -55,7 +55,7 @@ public class CameraStageEnter : MonoBehaviour {
             enabled = false;
         }
 
-        m_COTransform.position = _MoveFrom + m_vCurrentPos * _AnimCurve.Evaluate(m_fTimer/_ShowTime);
+        m_COTransform.position = _MoveFrom + m_vMoveDelta * _AnimCurve.Evaluate(m_fTimer/_ShowTime);
         Camera.main.orthographicSize = _StartFov + m_fDeltaFov*_AnimFov.Evaluate(m_fTimer/_ShowTime);
 	}
 
