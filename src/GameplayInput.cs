@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// The component menu path and the file name differ from the class name GameplayInput.
+/// The component menu path differs from the class name GameplayInput.
 /// </summary>
 [AddComponentMenu("Scripts/Inne/CameraInput")]
 public class GameplayInput : MonoBehaviour
