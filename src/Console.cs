@@ -125,7 +125,7 @@ public class Console : MonoBehaviour
 			GUI.skin = _GUISkin;
 		}
 		// The returned rect is stored so that dragging moves the window across frames.
-		windowRect = GUILayout.Window(windowId, windowRect,  MyConsole, "Console", new GUILayoutOption[0]);
+		windowRect = GUILayout.Window(windowId, windowRect,  MyConsole, "Console");
 	}
 	
 	void  MyConsole (int windowID)
@@ -134,10 +134,10 @@ public class Console : MonoBehaviour
 		if (_ShowDebug)
 		{
 			GUILayout.BeginHorizontal();
-			GUILayout.Label("Curr Acc = "+Input.acceleration.ToString(),new GUILayoutOption[0]);
-			GUILayout.Label("Fix Acc = "+m_vFixAccel.ToString(),new GUILayoutOption[0]);
-			GUILayout.Label("Delta Vec = "+m_vDeltaAcceleration.ToString(),new GUILayoutOption[0]);
-			GUILayout.Label("Oreintation = "+Screen.orientation,new GUILayoutOption[0]);
+			GUILayout.Label("Curr Acc = "+Input.acceleration.ToString());
+			GUILayout.Label("Fix Acc = "+m_vFixAccel.ToString());
+			GUILayout.Label("Delta Vec = "+m_vDeltaAcceleration.ToString());
+			GUILayout.Label("Oreintation = "+Screen.orientation);
 			GUILayout.EndHorizontal();
 		}
 
@@ -149,8 +149,8 @@ public class Console : MonoBehaviour
 		{			
 			GUILayout.BeginHorizontal();
 			{
-				_CasualMode = GUILayout.Toggle(_CasualMode,casualMode, new GUILayoutOption[0]);
-				bool newAddExtraMoney = GUILayout.Toggle(_AddExtraMoney,extraMoney, new GUILayoutOption[0]);
+				_CasualMode = GUILayout.Toggle(_CasualMode,casualMode);
+				bool newAddExtraMoney = GUILayout.Toggle(_AddExtraMoney,extraMoney);
 				// Money changes only on a real toggle change with a level loaded; turning the flag
 				// off takes the 10000 back, so flipping it never nets money.
 				if (newAddExtraMoney!=_AddExtraMoney && Level.instance!=null)
@@ -162,9 +162,9 @@ public class Console : MonoBehaviour
 						GameStatus.instance.CurrentMoney = GameStatus.instance.CurrentMoney-10000;
 				}
 			
-				_GodMode = GUILayout.Toggle(_GodMode,godMode,new GUILayoutOption[0]);
-				_ShowHelathBar = GUILayout.Toggle(_ShowHelathBar,healthBar, new GUILayoutOption[0]);
-				_TakeCoins = GUILayout.Toggle(_TakeCoins,takeCoins, new GUILayoutOption[0]);
+				_GodMode = GUILayout.Toggle(_GodMode,godMode);
+				_ShowHelathBar = GUILayout.Toggle(_ShowHelathBar,healthBar);
+				_TakeCoins = GUILayout.Toggle(_TakeCoins,takeCoins);
 				// Statics are refreshed every GUI pass, so other code reads GodMode, ShowHelathBar
 				// and TakeCoins rather than the instance fields.
 				GodMode = _GodMode;
@@ -215,9 +215,9 @@ public class Console : MonoBehaviour
 
 			GUILayout.BeginHorizontal();
 			{
-				_BotPlayPerfect = GUILayout.Toggle(_BotPlayPerfect,botPlayPerfect,new GUILayoutOption[0]);
-				_BotSellTowers = GUILayout.Toggle(_BotSellTowers,botSellTowers,new GUILayoutOption[0]);
-				UsePowerUps = GUILayout.Toggle(UsePowerUps,botUsePowerUps,new GUILayoutOption[0]);
+				_BotPlayPerfect = GUILayout.Toggle(_BotPlayPerfect,botPlayPerfect);
+				_BotSellTowers = GUILayout.Toggle(_BotSellTowers,botSellTowers);
+				UsePowerUps = GUILayout.Toggle(UsePowerUps,botUsePowerUps);
 			}
 			GUILayout.EndHorizontal();
 
@@ -226,43 +226,43 @@ public class Console : MonoBehaviour
 			GUILayout.EndVertical();
 
 			GUILayout.BeginHorizontal();
-			SellWeakestTower = GUILayout.Toggle(SellWeakestTower,botSellWeakestTower,new GUILayoutOption[0]);
-			BuyUpgradeEvery50 = GUILayout.Toggle(BuyUpgradeEvery50,botBuyUpgradeEvey50,new GUILayoutOption[0]);
+			SellWeakestTower = GUILayout.Toggle(SellWeakestTower,botSellWeakestTower);
+			BuyUpgradeEvery50 = GUILayout.Toggle(BuyUpgradeEvery50,botBuyUpgradeEvey50);
 			GUILayout.EndHorizontal();
 
 			//Liczba prob
 			GUILayout.BeginHorizontal();
 			
 			//Min
-			GUILayout.Label("Min Num Tries",new GUILayoutOption[0]);
+			GUILayout.Label("Min Num Tries");
 			// The text is parsed every GUI pass; a field that is not a whole number (empty, a lone
 			// minus sign, a letter) keeps the old value.
 			int nValue;
-			string strNumTries = GUILayout.TextArea(m_nMinNumTries.ToString(),new GUILayoutOption[0]);
+			string strNumTries = GUILayout.TextArea(m_nMinNumTries.ToString());
 			if (int.TryParse(strNumTries, out nValue))		
 				m_nMinNumTries = nValue;
 			
-			GUILayout.Label("Max Num Tries",new GUILayoutOption[0]);
-			strNumTries = GUILayout.TextArea(m_nMaxNumTries.ToString(),new GUILayoutOption[0]);
+			GUILayout.Label("Max Num Tries");
+			strNumTries = GUILayout.TextArea(m_nMaxNumTries.ToString());
 			if (int.TryParse(strNumTries, out nValue))		
 				m_nMaxNumTries = nValue;
 			GUILayout.EndHorizontal();
 			
 			GUILayout.BeginHorizontal();
 
-			GUILayout.Label("Cofanie Liczba Prob",new GUILayoutOption[0]);
-			strNumTries = GUILayout.TextArea(m_nLiczbaProbCofanie.ToString(),new GUILayoutOption[0]);
+			GUILayout.Label("Cofanie Liczba Prob");
+			strNumTries = GUILayout.TextArea(m_nLiczbaProbCofanie.ToString());
 			if (int.TryParse(strNumTries, out nValue))		
 				m_nLiczbaProbCofanie = nValue;
             
-			GUILayout.Label("Speed Up",new GUILayoutOption[0]);
-			strNumTries = GUILayout.TextArea(m_nPredkoscBota.ToString(),new GUILayoutOption[0]);
+			GUILayout.Label("Speed Up");
+			strNumTries = GUILayout.TextArea(m_nPredkoscBota.ToString());
 			if (int.TryParse(strNumTries, out nValue))		
 				m_nPredkoscBota = nValue;
 
 
-			GUILayout.Label("Liczba Przejsc Gry",new GUILayoutOption[0]);
-			strNumTries = GUILayout.TextArea(m_nLiczbaPrzejscGry.ToString(),new GUILayoutOption[0]);
+			GUILayout.Label("Liczba Przejsc Gry");
+			strNumTries = GUILayout.TextArea(m_nLiczbaPrzejscGry.ToString());
 			// Every GUI pass rewrites the count to prefs. For example, a count of 0 gives -0.2
 			// extra monsters, 2 gives 0.2, and anything from 3 up is clamped to 0.4.
 			if (int.TryParse(strNumTries, out nValue))	
@@ -290,9 +290,9 @@ public class Console : MonoBehaviour
 			if (JellyBot2.instance != null)
 			{
 				GUILayout.BeginHorizontal();
-				GUILayout.Label("Max Nr Wave Killed = "+JellyBot2.instance.MaxWaveKilled.ToString(),new GUILayoutOption[0]);
-				GUILayout.Label("Calkowita Liczba prob = "+JellyBot2.instance.TotalNumTries.ToString(),new GUILayoutOption[0]);
-				GUILayout.Label("Aktualna Liczba prob = "+JellyBot2.instance.CurrNumTries.ToString(),new GUILayoutOption[0]);
+				GUILayout.Label("Max Nr Wave Killed = "+JellyBot2.instance.MaxWaveKilled.ToString());
+				GUILayout.Label("Calkowita Liczba prob = "+JellyBot2.instance.TotalNumTries.ToString());
+				GUILayout.Label("Aktualna Liczba prob = "+JellyBot2.instance.CurrNumTries.ToString());
 				GUILayout.EndHorizontal();
 				
 				// Console values are pushed into the bot and speed each frame, overriding whatever
@@ -319,7 +319,7 @@ public class Console : MonoBehaviour
 						strWaveInfo += "Wave no: "+(waveNo+1).ToString()+"    perfect : "+numPerfects.ToString()+"     iteracje : "+numRestarts.ToString()+"\n";
 				}
 				
-				GUILayout.Label(strWaveInfo,new GUILayoutOption[0]);
+				GUILayout.Label(strWaveInfo);
 				GUILayout.EndHorizontal();
 			}
 		}
