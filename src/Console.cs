@@ -84,7 +84,7 @@ public class Console : MonoBehaviour
 			Debug.LogWarning("Jest wiecej niz jedna instancja Konsoli");
 		
 		instance = this;
-		windowRect = new Rect((float)Screen.width * 0.1f,(float)Screen.height * 0.15f,(float)Screen.width * 0.5f,100);
+		windowRect = new Rect(Screen.width * 0.1f,Screen.height * 0.15f,Screen.width * 0.5f,100);
 		// The inspector values are copied to the statics here, but LoadBotData below overwrites
 		// GodMode again from saved prefs.
 		GodMode = _GodMode;
