@@ -55,8 +55,8 @@ public class GUIButtonFastForward : MonoBehaviour
 	void Start()
 	{
 		Vector3 vPos = transform.position;
-		vPos.x = GUICamera.instance.LBWordToScreenPos.x + 25;
-		vPos.y = GUICamera.instance.RTWordToScreenPos.y - 25;
+		vPos.x = GUICamera.instance.LBWordToScreenPos.x + GUICamera.ICON_HALF_SIZE;
+		vPos.y = GUICamera.instance.RTWordToScreenPos.y - GUICamera.ICON_HALF_SIZE;
 		transform.position = vPos;
 		
 		// The component stays disabled and is switched on only for one LateUpdate at a time, to

@@ -29,8 +29,8 @@ public class GUIButtonPause : MonoBehaviour
 	void Start()
 	{
 		Vector3 vPos = transform.position;
-		vPos.x = GUICamera.instance.RTWordToScreenPos.x - 25;
-		vPos.y = GUICamera.instance.RTWordToScreenPos.y - 25;
+		vPos.x = GUICamera.instance.RTWordToScreenPos.x - GUICamera.ICON_HALF_SIZE;
+		vPos.y = GUICamera.instance.RTWordToScreenPos.y - GUICamera.ICON_HALF_SIZE;
 		transform.position = vPos;
 	}
 	
