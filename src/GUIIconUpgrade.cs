@@ -45,7 +45,7 @@ public class GUIIconUpgrade : MonoBehaviour
 		_MeshUpgradeProgress.enabled = false;
 		// When the hiding animation ends, every mesh and the ring are switched off, so nothing
 		// stays drawn after the shrink.
-		_ScaleShake.EventEndHiding += EventEndHiding;
+		_ScaleShake.EventEndHiding += EvEndHiding;
 	}		
 	
 	void Start()
@@ -151,7 +151,7 @@ public class GUIIconUpgrade : MonoBehaviour
 		
 	}
 	
-	void EventEndHiding()
+	void EvEndHiding()
 	{
 		_MeshObjActive.enabled = false;
 		_MeshObjNotActive.enabled = false;

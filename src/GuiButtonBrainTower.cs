@@ -74,7 +74,7 @@ public class GuiButtonBrainTower : MonoBehaviour
         m_GOPrice = gameObject.transform.FindChild("Price").gameObject;
         
         m_COFastGUINotActive = m_GONotActive.GetComponent<FastGUITextureC>();
-		m_COScaleShake.EventEndHiding += this.EventEndHiding;
+		m_COScaleShake.EventEndHiding += this.EvEndHiding;
 	}
 	//==================================================================================
 	void Start() {
@@ -124,7 +124,7 @@ public class GuiButtonBrainTower : MonoBehaviour
 		m_COScaleShake.StartHiding();
 	}
 	//----------------------------------------------------------------------------------
-	private void EventEndHiding() {
+	private void EvEndHiding() {
 		// Puts back the full centred icon after a research-progress display, so the next time it
 		// appears it looks like a normal tower icon.
 		if (FastGUITextureC.eZaczepienie.LewyDolny==m_COFastGUI.Zaczepienie || m_COFastGUI.UvStart != m_vStartUV) {

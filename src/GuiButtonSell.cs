@@ -60,7 +60,7 @@ public class GuiButtonSell : MonoBehaviour
         instance = this;
         
         // Removed in OnDestroy so the static event does not hold on to a destroyed button.
-        Tower.EventTowerUpgrade += this.EventUpgradeTower;
+        Tower.EventTowerUpgrade += this.EvUpgradeTower;
     }
     
     // Use this for initialization
@@ -202,7 +202,7 @@ public class GuiButtonSell : MonoBehaviour
         onUnselectTower();
     }
     //----------------------------------------------------------------------------------
-    void EventUpgradeTower(Tower coTower)
+    void EvUpgradeTower(Tower coTower)
     {
         // Refreshes the shown refund only when the upgraded tower is the selected one.
         if (null != m_COTower && m_COTower == coTower)
@@ -227,7 +227,7 @@ public class GuiButtonSell : MonoBehaviour
     //----------------------------------------------------------------------------------
     void OnDestroy()
     {
-        Tower.EventTowerUpgrade -= this.EventUpgradeTower;
+        Tower.EventTowerUpgrade -= this.EvUpgradeTower;
     }
 
     //----------------------------------------------------------------------------------
