@@ -78,17 +78,17 @@ public class CoinsManager : MonoBehaviour
 	
 	public float CreateCoins( Vector3 vPos, Vector3 splineDir, float fValue )
 	{
-		int num = 0;
+		int numBigCoins = 0;
 		
 		// Big coins are made only at twice their value or more, and one fewer than fits is made,
 		// leaving the rest for smaller coins. Example: 1200 with max2 500 gives one coin of 500,
 		// then 700 is left.
 		if( fValue >= 2*_CoinMaxValue2 )
 		{
-			num = (int)(fValue/_CoinMaxValue2);
-			num = num - 1;
+			numBigCoins = (int)(fValue/_CoinMaxValue2);
+			numBigCoins = numBigCoins - 1;
 			
-			for( int i = 0; i < num; i++ )
+			for( int i = 0; i < numBigCoins; i++ )
 			{
 				GameObject goCoin  = CreateCoin( vPos );
 				
@@ -98,18 +98,18 @@ public class CoinsManager : MonoBehaviour
 				pkCoin.SetSplineDir(splineDir);
 			}
 			
-			fValue -= num*_CoinMaxValue2;
+			fValue -= numBigCoins*_CoinMaxValue2;
 		}
 		
-		int numMax2 = num;
-		num = 0;
+		int numMax2Coins = numBigCoins;
+		numBigCoins = 0;
 		// Example: 700 with max 100 gives six coins of 100, leaving 100 for ten coins of 10.
 		if( fValue >= 2*_CoinMaxValue )
 		{
-			num = (int)(fValue/_CoinMaxValue);
-			num = num - 1;
+			numBigCoins = (int)(fValue/_CoinMaxValue);
+			numBigCoins = numBigCoins - 1;
 			
-			for( int i = 0; i < num; i++ )
+			for( int i = 0; i < numBigCoins; i++ )
 			{
 				GameObject goCoin  = CreateCoin( vPos );
 				
@@ -119,7 +119,7 @@ public class CoinsManager : MonoBehaviour
 				pkCoin.SetSplineDir(splineDir);
 			}
 			
-			fValue -= num*_CoinMaxValue;
+			fValue -= numBigCoins*_CoinMaxValue;
 		}
 		
 		// A remainder below _CoinValue is dropped and no coin is made for it.
@@ -135,7 +135,7 @@ public class CoinsManager : MonoBehaviour
 		}
 		
 		// The total returned is the value of every coin made.
-		return numCoins*_CoinValue + num*_CoinMaxValue + numMax2*_CoinMaxValue2;
+		return numCoins*_CoinValue + numBigCoins*_CoinMaxValue + numMax2Coins*_CoinMaxValue2;
 	}
 	
 	public GameObject CreateCoin( Vector3 vPosition )
