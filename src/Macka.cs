@@ -38,23 +38,22 @@ public class Macka : MonoBehaviour
         m_tColor = new Color[ m_nNumVerticesPerBranch ];
         m_tUVs = new Vector2[ m_nNumVerticesPerBranch ];
         
-        int numTriangles = _KonarLiczbaQuadow;
-        m_tTriangles = new int[numTriangles * 6];
+        m_tTriangles = new int[_KonarLiczbaQuadow * 6];
 
-        int num = 0;
-        int num2 = 0;
+        int firstIndex = 0;
+        int firstVertex = 0;
         for ( int i = 0; i < _KonarLiczbaQuadow; i++ )
         {
-            num = 6 * i;
-            num2 = 2 * i;
+            firstIndex = 6 * i;
+            firstVertex = 2 * i;
             // Two triangles per quad from vertices 2i..2i+3; the winding order sets which side
             // faces the camera.
-            m_tTriangles[num + 0] = num2 + 2;
-            m_tTriangles[num + 1] = num2 + 1;
-            m_tTriangles[num + 2] = num2 + 0;
-            m_tTriangles[num + 3] = num2 + 1;
-            m_tTriangles[num + 4] = num2 + 2;
-            m_tTriangles[num + 5] = num2 + 3;
+            m_tTriangles[firstIndex + 0] = firstVertex + 2;
+            m_tTriangles[firstIndex + 1] = firstVertex + 1;
+            m_tTriangles[firstIndex + 2] = firstVertex + 0;
+            m_tTriangles[firstIndex + 3] = firstVertex + 1;
+            m_tTriangles[firstIndex + 4] = firstVertex + 2;
+            m_tTriangles[firstIndex + 5] = firstVertex + 3;
         }
 
         InitUV( 0 );
