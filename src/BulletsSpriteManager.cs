@@ -79,7 +79,7 @@ public class BulletsSpriteManager : MonoBehaviour
 		
 		// Vertex buffers have 10 spare quads, but triangles are only built for SpritesNumber, so
 		// quads beyond that are not drawn.
-		int max_spawn_bullets = (int) SpritesNumber + 10;
+		int max_spawn_bullets = SpritesNumber + 10;
 		
 		newVertices=new Vector3[4*(max_spawn_bullets)];
 		newNormals=new Vector3[4*(max_spawn_bullets)];
