@@ -57,7 +57,7 @@ public class RosnacaMacka : MonoBehaviour {
 
 		
 		
-		m_COMeshRenderer = (MeshRenderer)GetComponent<MeshRenderer>();
+		m_COMeshRenderer = GetComponent<MeshRenderer>();
 		
 
 		
