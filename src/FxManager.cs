@@ -246,7 +246,7 @@ public class FxManager : MonoBehaviour
 	/// </param>
 	public void EnableEmitingFx(GameObject goFx, bool bEnabled)
 	{
-		Component[] tCoParticles = (Component[])goFx.GetComponentsInChildren(typeof(ParticleEmitter));
+		Component[] tCoParticles = goFx.GetComponentsInChildren(typeof(ParticleEmitter));
 		
 		foreach(ParticleEmitter particle in tCoParticles)
 		{
@@ -266,7 +266,7 @@ public class FxManager : MonoBehaviour
 			// that has stopped emitting is destroyed.
 			if(FxTransform.name == strName)
 			{
-				Component[] tCoParticles = (Component[])FxTransform.GetComponentsInChildren<ParticleEmitter>();
+				Component[] tCoParticles = FxTransform.GetComponentsInChildren<ParticleEmitter>();
 				
 				for(int i=0; i<tCoParticles.Length; ++i)
 				{
