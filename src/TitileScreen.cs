@@ -243,7 +243,7 @@ public class TitileScreen : MonoBehaviour
 		m_bDownloadStarted = false;
 	}
 
-	private void EventFileInfoLoaded(string strURL, string strLocalPath, string strFileName, int nSize)
+	private void EvFileInfoLoaded(string strURL, string strLocalPath, string strFileName, int nSize)
 	{
 		m_nSizeGooglePlayFile = nSize;
 		m_strURLGooglePlayFile = strURL;
