@@ -35,7 +35,7 @@ public class BackToMainMenu : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Evs the click.
+	/// Handles the click.
 	/// </summary>
 	void EvClick()
 	{

@@ -27,7 +27,7 @@ public class BtnLaunchEndGame : MonoBehaviour
 	bool m_bFirstTime;
 
 	/// <summary>
-	/// Evs the click.
+	/// Handles the click.
 	/// </summary>
 	void EvClick()
 	{
